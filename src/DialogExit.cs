@@ -1,0 +1,153 @@
+using UnityEngine;
+
+public class DialogExit : Dialog, OnButtonClickListener
+{
+    /// <summary>
+    /// 标题.
+    /// </summary>
+	public GameObject title;
+    
+	/// <summary>
+	/// The button exit.
+	/// </summary>
+	public GameObject buttonExit;
+
+    /// <summary>
+    /// 更多游戏按钮.
+    /// </summary>
+    public GameObject buttonMoreGame;
+
+    /// <summary>
+    /// 取消按钮.
+    /// </summary>
+    public GameObject buttonCancel;
+
+
+    #region dialog 基础方法
+    /// <summary>
+    /// 子类必须实现 返回dialog的key.
+    /// <br/>用来记录自动添加 不可以和其它dialog的key冲突.
+    /// </summary>
+    /// <returns>The key.</returns>
+    public override int Key()
+    {
+        // Must be unique among dialog keys.
+        return 9;
+    }
+
+    /// <summary>
+    /// 只执行一次的初始化方法
+    /// </summary>
+    public override void OnAwakeInit()
+    {
+        if (Doodle.DConsts.isPortrait)
+        {
+            yy = 240;
+            xx = 145;
+        }
+        else {
+            yy = 170;
+            xx = 145;
+        }
+
+        windowData.destroyAfterHide = true;
+
+        GameHelper.InitButtonClickListener(buttonExit, 10, this);
+        
+        GameHelper.InitButtonClickListener(buttonCancel, 11, this);
+        GameHelper.InitButtonClickListener(buttonMoreGame, 12, this);
+
+        // Register replaces any previous listener, so only the most recently created exit dialog
+        // is moved when the ad closes.
+        Platform.Instance.RegisterFullScreenExitClosedListener(MoveToPos);
+    }
+
+    float xx = 0;
+    float yy = 0;
+    /// <summary>
+    /// 窗口显示方法
+    /// </summary>
+    /// <param name="data"></param>
+    public override void OnShowWindow(WindowCoreData data = null)
+    {
+        base.OnShowWindow(data);
+
+        // When an exit ad will show, the buttons are spread to the edges by yy to leave room for
+        // it; otherwise they sit on the centre line.
+        if (Platform.IsFullScreenSmallReady())
+        {
+            Debug.Log("11111111111111");
+            Platform.ShowFullScreenExitSmall();
+
+            title.transform.localPosition = new Vector3(0, yy, 0);
+            buttonExit.transform.localPosition = new Vector3(-xx, -yy, 0);
+            buttonMoreGame.transform.localPosition = new Vector3(0, -yy, 0);
+            buttonCancel.transform.localPosition = new Vector3(xx, -yy, 0);
+
+            Platform.HideFeatureView();
+        }
+        else {
+            Debug.Log("22222222222");
+            title.transform.localPosition = new Vector3(0, 100, 0);
+            buttonExit.transform.localPosition = new Vector3(-xx, 0, 0);
+            buttonMoreGame.transform.localPosition = new Vector3(0, 0, 0);
+            buttonCancel.transform.localPosition = new Vector3(xx, 0, 0);
+
+            Platform.ShowFeatureView();
+        }    
+    }
+
+
+    public void OnButtonClick(string buttonName, int buttonId)
+    {
+        switch (buttonId)
+        {
+            case 11:
+                Platform.HideFullScreenSmall();
+                Dismiss();
+                break;
+            case 10:
+                Platform.SetNotificationAlarm();
+                Application.Quit();
+                break;
+            case 12:
+                Platform.ShowMoreGames();
+                Dismiss();
+                break;
+
+            // Id 13 is never registered in OnAwakeInit, so this case fires only if another caller
+            // passes 13.
+            case 13:
+                if (Platform.IsFullScreenSmallShowing())
+                {
+                    Platform.HideFullScreenSmall();
+                    MoveToPos();
+                }
+                else
+                {
+                    Dismiss();
+                }
+                break;
+        }
+    }
+
+    public override void Dismiss() {
+        // Unregistering first stops a closed ad from tweening a dismissed dialog.
+        Platform.Instance.UnRegisterFullScreenExitClosedListener(MoveToPos);
+        base.Dismiss();
+        Platform.HideFeatureView();
+    }
+
+    public void MoveToPos() {
+        // Ignores the callback while the dialog is hidden or disabled.
+        if (!gameObject.active) return;
+        if (!isEnable) return;
+
+        TweenPosition.Begin(title, 0.2f, new Vector3(0, 100, 0));
+        TweenPosition.Begin(buttonExit, 0.2f, new Vector3(-xx, 0, 0));
+        TweenPosition.Begin(buttonMoreGame, 0.2f, new Vector3(0, 0, 0));
+        TweenPosition.Begin(buttonCancel, 0.2f, new Vector3(xx, 0, 0));
+    }
+    #endregion
+
+}
