@@ -62,7 +62,7 @@ public class DialogDailyBonus : Dialog, OnButtonClickListener
     public override int Key()
     {
         // Must be unique among dialog keys.
-        return 8;
+        return (int)WindowID.Dialog_DailyBonus;
     }
 
     public override void OnAwakeInit()

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 public class GameState : MonoBehaviour {
+	public const int NULL = 0, TOP = 1, IN_WATER = 2, IN_SKY = 3;
 	private static GameState _instance = null;	
 	public GameModel gameModel;
 	public GameStatus gameState;

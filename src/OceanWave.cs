@@ -96,7 +96,7 @@ public class OceanWave : MonoBehaviour {
     Vector3[] BaseT_vertices;
     Vector3[] t_vertices;
     Vector3 sizeScale;
-    public WaveDownShapeKind waveDownShapeKind = WaveDownShapeKind.FangBianLuo;
+    public WaveDownShapeKind waveDownShapeKind = WaveDownShapeKind.fanbiliFunction;
     private bool isAddedTopParticle;
     public bool isHasWave;
     Vector3 oceanStartPos;
@@ -483,7 +483,7 @@ public class OceanWave : MonoBehaviour {
     void GenerateHeightmap()
     {
         //站立浪基类
-        if (waveDownShapeKind == WaveDownShapeKind.FangBianLuo)
+        if (waveDownShapeKind == WaveDownShapeKind.fanbiliFunction)
         {
             waveShapeCreator = new WaveShapeFBL();
         }

@@ -1391,7 +1391,7 @@ public class PlayerController : MonoBehaviour
         this.curUpSpeed -= this.gravity * Time.deltaTime;
 
 
-        animationManager.updateActionPause(ActionKind.jumpUp);
+        animationManager.updateActionPause(ActionKind.jumpUp, 0.5f);
 
         if (this.curUpSpeed < 0)
         {

@@ -79,14 +79,14 @@ public class SmoothPosFollow : MonoBehaviour
         // unset stay null and setTargetPos ignores them.
         wantedInfo = new AimPosInfo[Type.GetType("ActionKind").GetFields().Length];
         wantedInfo[(int)ActionKind.stand] = new AimPosInfo(new Vector3(30.0f, 8.0f, -16.0f), 3.0f, 8);
-        wantedInfo[(int)ActionKind.jump_touch] = new AimPosInfo(new Vector3(18.11f, 8.6f, -12.0f), 5.0f, 5); ;
-        wantedInfo[(int)ActionKind.right] = new AimPosInfo(new Vector3(22.0f, 5.0f, 0.0f), 3.0f, 40);
-        wantedInfo[(int)ActionKind.left] = new AimPosInfo(new Vector3(22.0f, 15.0f, -15.0f), 3.0f, 80);
-        wantedInfo[(int)ActionKind.jump_inwater] = new AimPosInfo(new Vector3(0.0f, 4.0f, -18.0f), 10.0f, 40);
-        wantedInfo[(int)ActionKind.in_water] = new AimPosInfo(new Vector3(5.0f, 3.0f, 18.0f), 5.0f, 5);
+        wantedInfo[(int)ActionKind.skyTouch] = new AimPosInfo(new Vector3(18.11f, 8.6f, -12.0f), 5.0f, 5); ;
+        wantedInfo[(int)ActionKind.rightHand] = new AimPosInfo(new Vector3(22.0f, 5.0f, 0.0f), 3.0f, 40);
+        wantedInfo[(int)ActionKind.leftHand] = new AimPosInfo(new Vector3(22.0f, 15.0f, -15.0f), 3.0f, 80);
+        wantedInfo[(int)ActionKind.sky_inwater] = new AimPosInfo(new Vector3(0.0f, 4.0f, -18.0f), 10.0f, 40);
+        wantedInfo[(int)ActionKind.underWave] = new AimPosInfo(new Vector3(5.0f, 3.0f, 18.0f), 5.0f, 5);
         wantedInfo[(int)ActionKind.succeed] = new AimPosInfo(new Vector3(0.0f, 0.0f, 14.0f), 5.0f, 5);
         // jumpUP shares the stand entry object, so a change to one changes both.
-        wantedInfo[(int)ActionKind.jumpUP] = wantedInfo[(int)ActionKind.stand];
+        wantedInfo[(int)ActionKind.jumpUp] = wantedInfo[(int)ActionKind.stand];
 
         underWaterPos = new Vector3(9.5f, 16.0f, -12.0f);
         oceanWave = GameObject.Find("OceanWave").GetComponent<OceanWave>();
@@ -110,6 +110,7 @@ public class SmoothPosFollow : MonoBehaviour
 
         gameCtrl = GameObject.FindGameObjectWithTag("GameControlInput").GetComponent<GameControlInput>();
         myTransform = transform;
+        curAction = ActionKind.stand;
         setTargetPos(ActionKind.stand);
 
         failedTarget = gameCtrl.playerCtrl.playerPart.failedTarget;
@@ -247,7 +248,7 @@ public class SmoothPosFollow : MonoBehaviour
                     {
                         // Cosine ease: (cos(p*PI)-1)*-0.5 goes 0 to 1 with soft ends, e.g. p=0.5
                         // gives 0.5, halfway from the stand offset to the in_water offset.
-                        myTransform.position = curTarget.position + aimStandPos + (Mathf.Cos(startProcess * Mathf.PI) - 1.0f) * -0.5f * (wantedInfo[(int)ActionKind.in_water].pos - aimStandPos);
+                        myTransform.position = curTarget.position + aimStandPos + (Mathf.Cos(startProcess * Mathf.PI) - 1.0f) * -0.5f * (wantedInfo[(int)ActionKind.underWave].pos - aimStandPos);
                         fixedCameraChange();
                     }
                     //如果发生失败后恢复 会伴随失败动画切镜头 有一些平滑
@@ -276,7 +277,7 @@ public class SmoothPosFollow : MonoBehaviour
                     curRecoverTime += RealTime.deltaTime;
                     float alpha = Mathf.Clamp01(curRecoverTime / recoverDeltaTime);
                     isSmoothCamera = true;
-                    myTransform.position = curTarget.position + wantedInfo[(int)ActionKind.in_water].pos + alpha * (wantedInfo[(int)ActionKind.stand].pos - wantedInfo[(int)ActionKind.in_water].pos);
+                    myTransform.position = curTarget.position + wantedInfo[(int)ActionKind.underWave].pos + alpha * (wantedInfo[(int)ActionKind.stand].pos - wantedInfo[(int)ActionKind.underWave].pos);
                     fixedCameraChange();
                 }
                 //游戏正常时

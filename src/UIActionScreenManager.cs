@@ -115,7 +115,7 @@ public class UIActionScreenManager : MonoBehaviour
         {
             flushActionSign(i);
         }
-        if (UILoadingScreenManager.mainScreenKind == ScreenKind.ActionSelectScreen)
+        if (UILoadingScreenManager.mainScreenKind == 3)
         {
             GameState.Instance.addScreenKind(ScreenKind.MainScreen);
             roleManager.show();

@@ -118,7 +118,7 @@ public class UIBoardScreenManager : MonoBehaviour
     void Start()
     {
         upgradeInfoContainer.localPosition = new Vector3(0, 800, 0);
-        if (UILoadingScreenManager.mainScreenKind == ScreenKind.BoardSelctScreen)
+        if (UILoadingScreenManager.mainScreenKind == 2)
         {
             GameState.Instance.addScreenKind(ScreenKind.MainScreen);
             GameState.Instance.addScreenKind(ScreenKind.RoleSelctScreen);
