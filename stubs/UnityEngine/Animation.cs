@@ -67,8 +67,6 @@ namespace UnityEngine
             AddState(named);
         }
 
-        public bool isPlaying { get { foreach (AnimationState s in States.Values) if (s.enabled) return true; return false; } }
-
         public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
         public bool Play() { return (object)clip != null && Play(clip.name); }

@@ -53,6 +53,7 @@ namespace UnityEngine
             levelAsked = null;
             Time.Reset();
             Input.Reset();
+            Random.InitState(0);
             Application.loadedLevelName = "";
             Application.persistentDataPath = persistentDataPath;
             PlayerPrefs.Load();
