@@ -184,6 +184,7 @@ public class UIBoardScreenManager : MonoBehaviour
         setBoard(curBoardIndex);
         changeRole(curIndex);
         flushBuyButtonShow(boardId);
+        initBoardDataShow(boardId);
     }
     public void hide()
     {

@@ -128,7 +128,7 @@ public class UIGameWinManager : MonoBehaviour {
         if (!isScrolling) {
             this.addAd_rate_ActionShow();
         }
-        return true;
+        return isScrolling;
     }
 
     bool addRateAndAction() {

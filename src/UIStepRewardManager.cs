@@ -449,7 +449,8 @@ public class UIStepRewardManager : MonoBehaviour
 		// nothing.
 		if(Settings.journeyGiftState[curIndex] == 0)
 		{
-			if (Settings.addGift(AttributionInfo.journeyGiftData[curIndex].giftKind, AttributionInfo.journeyGiftData[curIndex].gift - 1))
+			// gift is 1-based for boards and riders, the amount itself for gold and dollars.
+			if (Settings.addGift(AttributionInfo.journeyGiftData[curIndex].giftKind, AttributionInfo.journeyGiftData[curIndex].gift - (AttributionInfo.journeyGiftData[curIndex].giftKind < GiftKind.gold ? 1 : 0)))
 			{
 				giftWindowManager.addShowAction(AttributionInfo.journeyGiftData[curIndex].giftKind, AttributionInfo.journeyGiftData[curIndex].gift - 1);
 			}

@@ -10,10 +10,12 @@ using System.Collections.Generic;
 /// </summary>
 public abstract class WaveShapeSource
 {
-    // Back width and face length (and xHeight, the crest height): MyWholeOcean.addBigWave's
-    // defaults (15, 45, 15), rounded to whole cells.
+    // Back width and face length (and xHeight, the crest height), rounded to whole cells: the
+    // back and height are MyWholeOcean.addBigWave's defaults (15, 15); the face is long enough for
+    // a rider who paddles onto it to still be on it when the game lets him turn down it (the wave
+    // comes 35 nearer in the 1.5 s before PlayerController's slow motion can start).
     private const float BackWidth = 15.0f;
-    private const float FaceWidth = 45.0f;
+    private const float FaceWidth = 90.0f;
     // When the head flow ends the head stands at OceanWave.curWaveFlowHeadPosZ (85); from the head
     // the crest rises to its full height over HeadRampLength.
     private const float HeadFlowPosZ = 85.0f;

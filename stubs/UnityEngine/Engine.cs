@@ -35,6 +35,7 @@ namespace UnityEngine
         static List<AsyncOperation> loads = new List<AsyncOperation>();
         static Dictionary<string, GameObject> prefabCache = new Dictionary<string, GameObject>();
         static HashSet<KeyValuePair<Component, string>> keepEmpty = new HashSet<KeyValuePair<Component, string>>();
+        static HashSet<GameObject> held = new HashSet<GameObject>();   // pressed by "press", not yet released
         static Dictionary<Tuple<Type, string, bool>, MethodInfo> methods = new Dictionary<Tuple<Type, string, bool>, MethodInfo>();
         static StringBuilder log = new StringBuilder();
         static bool inFrame, quitAsked;
@@ -47,7 +48,7 @@ namespace UnityEngine
         public static void Reset(string persistentDataPath)
         {
             objects.Clear(); placed.Clear(); toDestroy.Clear(); coroutines.Clear(); invokes.Clear(); loads.Clear();
-            prefabCache.Clear(); keepEmpty.Clear(); log.Clear(); Errors.Clear();
+            prefabCache.Clear(); keepEmpty.Clear(); held.Clear(); log.Clear(); Errors.Clear();
             mode = Mode.Live;
             inFrame = quitAsked = HasQuit = false;
             levelAsked = null;
@@ -119,6 +120,7 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines(false);
             Phase("LateUpdate");
+            Render();
             RunCoroutines(true);
             foreach (AsyncOperation op in loads.ToArray())
             {
@@ -145,6 +147,23 @@ namespace UnityEngine
                     else if (!c.started) continue;
                     Call(c, method);
                 }
+        }
+
+        // Image effects: each enabled camera hands its image to the OnRenderImage of the enabled
+        // scripts on its object, as Unity does after LateUpdate; nothing is drawn.
+        static void Render()
+        {
+            foreach (Camera cam in Object.FindObjectsOfType(typeof(Camera)))
+            {
+                if (!cam.enabled) continue;
+                foreach (Component c in cam.gameObject.components.ToArray())
+                {
+                    MethodInfo m = c.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    if (m == null || !c.enabledCalled || c.destroyed) continue;
+                    try { m.Invoke(c, new object[] { new RenderTexture(), new RenderTexture() }); }
+                    catch (TargetInvocationException e) { Error(e.InnerException); }
+                }
+            }
         }
 
         // A method by name, public or not, of the most derived class: without parameters, or (for a
@@ -566,15 +585,17 @@ namespace UnityEngine
                 case "release":
                     if ((object)(go = Target(rest)) == null) break;
                     if (p[0] != "release") go.SendMessage("OnPress", true);
+                    if (p[0] == "press") held.Add(go); else held.Remove(go);
                     if (p[0] == "tap") Frame();
                     if (p[0] != "press") { go.SendMessage("OnPress", false); go.SendMessage("OnClick"); }
                     break;
                 case "drag":
                     if (p.Length < 4) { Out.WriteLine("usage: drag NAME DX DY"); break; }
                     if ((object)(go = Target(string.Join(" ", p, 1, p.Length - 3))) == null) break;
-                    go.SendMessage("OnPress", true);
+                    bool down = held.Contains(go);   // a finger put down by "press" stays down
+                    if (!down) go.SendMessage("OnPress", true);
                     go.SendMessage("OnDrag", new Vector2(float.Parse(p[p.Length - 2], CultureInfo.InvariantCulture), float.Parse(p[p.Length - 1], CultureInfo.InvariantCulture)));
-                    go.SendMessage("OnPress", false);
+                    if (!down) go.SendMessage("OnPress", false);
                     break;
                 case "key":
                     KeyCode k;

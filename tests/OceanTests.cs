@@ -1,0 +1,196 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class OceanTests
+{
+    // From the program's start (the loading scene) into a chapter's game scene; the wave has not
+    // started yet (the scene is placed and awake).
+    static OceanWave Play(int chapter = 1)
+    {
+        UILoadingScreenManager.jumpScreenKind = chapter;
+        Engine.LoadScene(UILoadingScreenManager.LoadingName);
+        for (int i = 0; i < 300 && Application.loadedLevelName != "changjing" + chapter; i++) Engine.Frame();
+        Assert.Equal("changjing" + chapter, Application.loadedLevelName);
+        return Harness.Find<OceanWave>();
+    }
+
+    static void Run(GameStatus state, float seconds)
+    {
+        GameState.Instance.setGameStatus(state);
+        Engine.RunSeconds(seconds);
+    }
+
+    static Mesh MeshOf(Component c) { return c.GetComponent<MeshFilter>().mesh; }
+
+    static float Crest(OceanWave wave) { return MeshOf(wave).vertices.Max(v => v.y); }
+
+    // The mesh's surface at local (x, z): the triangle above the point, interpolated.
+    static float Surface(Vector3[] v, int[] t, float x, float z)
+    {
+        for (int i = 0; i < t.Length; i += 3)
+        {
+            Vector3 a = v[t[i]], b = v[t[i + 1]], c = v[t[i + 2]];
+            float d = (b.z - c.z) * (a.x - c.x) + (c.x - b.x) * (a.z - c.z);
+            float u = ((b.z - c.z) * (x - c.x) + (c.x - b.x) * (z - c.z)) / d;
+            float w = ((c.z - a.z) * (x - c.x) + (a.x - c.x) * (z - c.z)) / d;
+            if (u >= -1e-5f && w >= -1e-5f && u + w <= 1 + 1e-5f) return u * a.y + w * b.y + (1 - u - w) * c.y;
+        }
+        throw new ArgumentException("off the mesh");
+    }
+
+    [Fact]
+    public void TheWaveStandsUpAsTheGameStartsAndThenHoldsItsShape()
+    {
+        Harness.Reset();
+        OceanWave wave = Play();
+        // Hidden under the sea, flat, through the briefing; at sea level once it is closed.
+        Harness.Run("wait 1");
+        Assert.Equal(-1000, wave.OceanPostion.y);
+        Harness.Run("tap OK", "wait 1");
+        Assert.True(GameState.Instance.isGameFinding());
+        Assert.Equal(0, wave.OceanPostion.y);
+        Assert.Equal(0, Crest(wave));
+
+        // The rider reaches the wave: it stands up over three seconds.
+        GameState.Instance.setGameStatus(GameStatus.GameStart);
+        float crest = 0;
+        for (int i = 0; i < 5; i++)
+        {
+            Engine.RunSeconds(0.5f);
+            Assert.True(Crest(wave) > crest + 1, "rising at " + Time.time);
+            crest = Crest(wave);
+        }
+        Engine.RunSeconds(1);
+        Assert.True(wave.isStandUp());
+        Assert.Equal(0, wave.OceanPostion.y);
+        Assert.Equal(15, Crest(wave), 3);
+        Vector3[] stood = MeshOf(wave).vertices;
+        Engine.RunSeconds(2);
+        Assert.Equal(stood, MeshOf(wave).vertices);
+
+        // The rider turns down the wave: its head flows along it for a second, its foam plays, then
+        // the shape stays.
+        ParticleSystem[] foam = wave.GetComponentsInChildren<ParticleSystem>();
+        Assert.Equal(4, foam.Count(p => !p.isPlaying));
+        Run(GameStatus.Gaming, 1.5f);
+        Assert.All(foam, p => Assert.True(p.isPlaying));
+        Vector3[] flowed = MeshOf(wave).vertices;
+        Assert.NotEqual(stood, flowed);
+        Assert.Equal(15, Crest(wave), 3);
+        Engine.RunSeconds(2);
+        Assert.Equal(flowed, MeshOf(wave).vertices);
+        Harness.NoErrors();
+    }
+
+    [Fact]
+    public void TheHeightAndEdgeTheWaveReportsAreThoseOfItsMesh()
+    {
+        Harness.Reset();
+        OceanWave wave = Play(6);
+        Assert.NotNull(Camera.main.transform.Find("Rain_Light(Clone)"));
+        Run(GameStatus.GameStart, 4);
+        Run(GameStatus.Gaming, 0.5f);
+        Vector3 pos = wave.transform.position;
+        Mesh mesh = MeshOf(wave);
+        Vector3[] v = mesh.vertices;
+        int[] t = mesh.triangles;
+        for (float z = 1; z < 256; z += 13.7f)
+        {
+            for (float x = wave.EdgeMinX; x < wave.EdgeMaxX + 10; x += 2.3f)
+            {
+                Assert.Equal(Surface(v, t, x - pos.x, z) + pos.y, wave.getPlayerHeight(x, z + pos.z), 3);
+                Assert.Equal(Surface(v, t, x - pos.x, z) + pos.y, wave.getRealPlayerHeight(x, z + pos.z), 3);
+            }
+            // Where the crest is up, walking back from the front the surface leaves the sea at the edge.
+            if (Surface(v, t, 0, z) < 0.1f) continue;
+            float edge = wave.getWaveXEdge(z + pos.z) - pos.x;
+            Assert.True(edge > 0 && edge <= wave.EdgeMaxX - pos.x);
+            Assert.True(Surface(v, t, edge - 0.5f, z) > 1e-4f);
+            for (float x = edge; x < edge + 40; x += 1.9f) Assert.Equal(0, Surface(v, t, x, z), 4);
+        }
+        Harness.NoErrors();
+    }
+
+    [Fact]
+    public void TheOpenSeaMovesWhileItsWavesAreOnAndStaysWhenTheyAreOff()
+    {
+        Harness.Reset();
+        Play();
+        SurfaceOcean sea = Harness.Find<SurfaceOcean>();
+        Engine.Frames(10);
+        Vector3[] before = MeshOf(sea).vertices;
+        Engine.Frames(5);
+        Assert.Contains(MeshOf(sea).vertices.Zip(before, (a, b) => (a - b).magnitude), d => d > 0.01f);
+
+        // Small phones have the waves off: the sea is drawn once and stays.
+        Harness.Reset();
+        MobileLayer.isInit = true;
+        MobileLayer.layer = MobileLayer.SMALL_MOBILE;
+        Play();
+        sea = Harness.Find<SurfaceOcean>();
+        Engine.Frames(10);
+        before = MeshOf(sea).vertices;
+        Assert.Contains(before, p => Math.Abs(p.y) > 0.01f);
+        Engine.Frames(10);
+        Assert.Equal(before, MeshOf(sea).vertices);
+        Harness.NoErrors();
+    }
+
+    [Fact]
+    public void BothWaveShapesBuild()
+    {
+        float[] middle = new float[2];
+        foreach (WaveDownShapeKind kind in new[] { WaveDownShapeKind.fanbiliFunction, WaveDownShapeKind.yiyuanerciFunction })
+        {
+            Harness.Reset();
+            OceanWave wave = Play();
+            wave.waveDownShapeKind = kind;
+            Run(GameStatus.GameStart, 4);
+            Assert.Equal(65 * 65, MeshOf(wave).vertexCount);
+            float x0 = wave.OceanPostion.x, z = wave.WavePosZ + 200;
+            Assert.Equal(15, wave.getPlayerHeight(x0, z), 3);
+            // From the crest the face falls all the way to the sea at its front edge, and the back to
+            // the sea at its back edge.
+            float prev = 15;
+            for (float x = x0 + 1; x <= wave.EdgeMaxX; x += 1)
+            {
+                float h = wave.getPlayerHeight(x, z);
+                Assert.True(h < prev);
+                prev = h;
+            }
+            Assert.Equal(0, prev, 3);
+            Assert.Equal(0, wave.getPlayerHeight(wave.EdgeMinX, z), 3);
+            middle[(int)kind] = wave.getPlayerHeight((x0 + wave.EdgeMaxX) / 2, z) / 15;
+            Harness.NoErrors();
+        }
+        // The inverse-proportion face drops steeply under the crest; the quadratic one less so.
+        Assert.InRange(middle[0], 0.1f, 0.2f);
+        Assert.InRange(middle[1], 0.2f, 0.3f);
+    }
+
+    [Fact]
+    public void TheFFTForwardThenBackwardGivesTheInputTimesItsSize()
+    {
+        int width = 8, height = 4;
+        ComplexF[] input = new ComplexF[width * height];
+        for (int i = 0; i < input.Length; i++) input[i] = new ComplexF((float)Math.Sin(i * 1.3), i % 3 - 1);
+        ComplexF[] data = (ComplexF[])input.Clone();
+        Fourier.FFT2(data, width, height, FourierDirection.Forward);
+        Assert.NotEqual(input[1].Re, data[1].Re, 3);
+        Fourier.FFT2(data, width, height, FourierDirection.Backward);
+        for (int i = 0; i < input.Length; i++)
+        {
+            Assert.Equal(input[i].Re * input.Length, data[i].Re, 3);
+            Assert.Equal(input[i].Im * input.Length, data[i].Im, 3);
+        }
+        // A single wave along a row is one frequency of the forward transform.
+        data = new ComplexF[width * height];
+        for (int i = 0; i < data.Length; i++) data[i] = new ComplexF((float)Math.Cos(2 * Math.PI * (i % width) / width), 0);
+        Fourier.FFT2(data, width, height, FourierDirection.Forward);
+        Assert.Equal(width * height / 2f, data[1].Re, 3);
+        Assert.Equal(width * height / 2f, data[width - 1].Re, 3);
+        Assert.Equal(0, data[width].Re, 3);
+    }
+}
