@@ -15,11 +15,12 @@ public static partial class SceneTable
     static void ChooseScreens(Transform root)
     {
         ChoosePrefabs();
+        // The main camera (placed before these screens) and its pivot.
         Transform camera = Camera.main.transform;
-
-        // The camera pivot's moves: group 1 to the board, 2 back to the rider, 3 on to the level map,
-        // whose end shows the map (the editor's On Finished).
         GameObject pivot = camera.parent.gameObject;
+
+        // The pivot's moves: group 1 to the board, 2 back to the rider, 3 on to the level map, whose
+        // end shows the map (the editor's On Finished; the map is placed after these screens).
         Slide(pivot, 1, RiderView, BoardView, 1f);
         Slide(pivot, 2, BoardView, RiderView, 1f);
         Slide(pivot, 3, BoardView, MapView, 1f).onFinished.Add(

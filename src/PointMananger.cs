@@ -95,7 +95,7 @@ public class PointMananger : MonoBehaviour
     {
         if (isActed)
         {
-            addScore((int)(AttributionInfo.getCurActionInfo(actionId).score * scoreScale));
+            addScore(Mathf.RoundToInt(AttributionInfo.getCurActionInfo(actionId).score * scoreScale));
         }
         taskManager.calcTaskFinished(isActed);
         actionShowGroup.initLock();

@@ -707,14 +707,14 @@ public class SurfaceOcean : MonoBehaviour
 		Vector3 heightMapPos = m_transform.localPosition;
 
 		//map空间
-		float z = _x - heightMapPos.x;
-		float x = _z - heightMapPos.z;
+		float z = Mathf.Clamp(_x - heightMapPos.x, 0, size.x);
+		float x = Mathf.Clamp(_z - heightMapPos.z, 0, size.z);
 
 		int iZ = (int)(x /sizeScale.z);
 		int iX = (int)(z /sizeScale.x);
 
-		// The cell indices are clamped so that the lookup stays on the mesh even for points off
-		// the grid.
+		// The point and its cell are clamped so that a point off the grid takes the height at the
+		// grid's nearest border.
 		if(iX < 0) 
 		{
 			iX = 0;

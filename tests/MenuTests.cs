@@ -4,12 +4,13 @@ using Xunit;
 public class MenuTests
 {
     // A player past the first tutorial step (whose Play goes straight into the game), back on the
-    // main menu with the daily bonus panel closed.
-    static string Returning()
+    // main menu with the daily bonus panel closed; upgradeStep is the upgrade tutorial's step.
+    static string Returning(int upgradeStep = 0)
     {
         string dir = Harness.Start();
         Harness.Run("wait 1", "quit");
         PlayerPrefs.SetInt("TutorStep", 1);
+        PlayerPrefs.SetInt("UpgradeTutorStep", upgradeStep);
         PlayerPrefs.Save();
         Harness.Start(dir);
         Harness.Run("tap DailyPanel/backButton");
@@ -64,25 +65,25 @@ public class MenuTests
     public void SettingsSwitchesFlipAndAreKeptAndTheTabsSwapThePages()
     {
         string dir = Harness.Start();
-        Harness.Run("tap Settings", "tap musicButton", "tap soundButton", "tap notificationButton");
+        Harness.Run("tap Settings", "tap SettingPanel/musicButton", "tap SettingPanel/soundButton", "tap SettingPanel/notificationButton");
         Assert.False(Settings.isMusicOpen);
         Assert.False(Settings.isSoundOpen);
         Assert.False(Settings.isNotificationOpen);
         Assert.Contains("setNotificationStatus False", AndroidActivity.Calls);
 
-        Harness.Run("tap staffListLabel", "wait 0.5");
+        Harness.Run("tap SettingPanel/staffListLabel", "wait 0.5");
         Assert.Equal(-800, GameObject.Find("SettingPanel/Pages").transform.localPosition.x);
-        Harness.Run("tap optionLabel", "wait 0.5");
+        Harness.Run("tap SettingPanel/optionLabel", "wait 0.5");
         Assert.Equal(0, GameObject.Find("SettingPanel/Pages").transform.localPosition.x);
 
-        Harness.Run("tap musicButton", "quit");
+        Harness.Run("tap SettingPanel/musicButton", "quit");
         Harness.Start(dir);
         Harness.Run("wait 0.1");
         Assert.True(Settings.isMusicOpen);
         Assert.False(Settings.isSoundOpen);
         Assert.False(Settings.isNotificationOpen);
-        Assert.Equal(-1, GameObject.Find("soundButton").transform.localScale.x);
-        Assert.Equal(1, GameObject.Find("musicButton").transform.localScale.x);
+        Assert.Equal(-1, GameObject.Find("SettingPanel/soundButton").transform.localScale.x);
+        Assert.Equal(1, GameObject.Find("SettingPanel/musicButton").transform.localScale.x);
         Harness.NoErrors();
     }
 
@@ -152,14 +153,14 @@ public class MenuTests
         Harness.Run("tap Boards/buyButton");
         Assert.Equal(0, Y("Boards/Upgrade"));
         Assert.Equal("300", Text("Boards/upgradePrice"));
-        Harness.Run("tap upgradeButton");
+        Harness.Run("tap Boards/Upgrade/upgradeButton");
         Assert.Equal(200, Settings.getDollarCnt());
         Assert.Equal(2, Settings.boardLevels[0]);
         Assert.True(bars.isActing());
         Harness.Run("wait 0.5");
         Assert.Equal(37f / 70, Fill(bars), 3);
         Assert.Equal("LV2", Text("Boards/curBoardLevelLabel"));
-        Harness.Run("tap backBg");
+        Harness.Run("tap Boards/Upgrade/backBg");
         Assert.Equal(800, Y("Boards/Upgrade"));
 
         // Board 5 for 60 gold, then equipped.
@@ -175,6 +176,119 @@ public class MenuTests
         Harness.Run("tap Boards/nextButton", "wait 1.5");
         Assert.Equal(ScreenKind.LevelSelectScreen, Screen());
         Assert.Equal(0, Y("LevelMap"));
+        Harness.NoErrors();
+    }
+
+    [Fact]
+    public void TrickScreenFollowsTheCentredTrickBuysUpgradesAndPlaysThePreview()
+    {
+        Returning();
+        Harness.Run("tap Play", "wait 1", "tap Riders/actionButton", "wait 0.5");
+        Assert.Equal("2/18", Text("Tricks/actionIndexLabel"));
+        Harness.Run("tap action 2", "wait 0.5");
+        Assert.Equal("3/18", Text("Tricks/actionIndexLabel"));
+        Assert.True(GameObject.Find("actionFoot 2/on").GetComponent<UISprite>().enabled);
+        Assert.False(GameObject.Find("actionFoot 1/on").GetComponent<UISprite>().enabled);
+        Assert.Equal("500", Text("Tricks/buyPriceLabel"));
+
+        Harness.Run("tap Tricks/buyButton");
+        Assert.Equal(0, Settings.getDollarCnt());
+        Assert.Equal(1, Settings.getActionLevel(2));
+
+        Settings.addDollarCnt(300);
+        Harness.Run("tap Tricks/upGradeButton");
+        Assert.Equal(0, Y("TrickUpgrade"));
+        Assert.Equal("300", Text("TrickUpgrade/priceLabel"));
+        Harness.Run("tap TrickUpgrade/buyButton");
+        Assert.Equal(0, Settings.getDollarCnt());
+        Assert.Equal(2, Settings.getActionLevel(2));
+        Assert.Equal("600", Text("TrickUpgrade/priceLabel"));
+        Harness.Run("tap TrickUpgrade/backButton");
+        Assert.Equal(800, Y("TrickUpgrade"));
+        Assert.Equal("LV.2", Text("Tricks/CurLevel/levelLabel"));
+
+        // The preview holds the trick until play, plays it once, then offers play again.
+        ActionScreem3DActionShowManager preview = Harness.Find<ActionScreem3DActionShowManager>();
+        Animation rider = GameObject.Find("TrickPreview/roleParent/Rider0(Clone)").GetComponent<Animation>();
+        string clip = ABCtrlUtil.ActionNames[(int)ABCtrlUtil.getActionKind(2)];
+        Assert.True(preview.playRender.enabled);
+        Harness.Run("tap TrickPreview/playButton", "wait 0.5");
+        Assert.False(preview.playRender.enabled);
+        Assert.True(rider.IsPlaying(clip));
+        Assert.True(rider[clip].time > 0);
+        Harness.Run("wait 1");
+        Assert.True(preview.playRender.enabled);
+        Harness.NoErrors();
+    }
+
+    [Fact]
+    public void TheTutorialPointsAtPlayGoesOnIntoTheGameAndTheStepIsKept()
+    {
+        string dir = Harness.Start();
+        Harness.Run("wait 0.5");
+        TutorManager tutor = TutorManager.Instance;
+        Transform play = GameObject.Find("MainMenu/Play").transform;
+        Assert.True(tutor.isCurTutorStepShowing(0));
+        Assert.Equal(play.parent, tutor.handTransform.parent);
+        Assert.True(tutor.circle.enabled);
+
+        Harness.Run("tap Play");
+        Assert.Equal(1, Settings.curTutorStep);
+        Assert.Equal(1, UILoadingScreenManager.jumpScreenKind);
+        Assert.NotEqual("MainScreen", Application.loadedLevelName);
+        Harness.Run("quit");
+
+        Harness.Start(dir);
+        Harness.Run("wait 0.5");
+        Assert.Equal(1, TutorManager.Instance.curStep);
+        Assert.False(TutorManager.Instance.IsShowingTutor());
+        Harness.NoErrors();
+    }
+
+    [Fact]
+    public void TheUpgradeTutorialLeadsThroughTheBoardUpgradeToTheMap()
+    {
+        Returning(2);
+        TutorManager tutor = TutorManager.Instance;
+        Harness.Run("tap Play", "wait 1", "tap Riders/nextButton", "wait 1.5");
+        Assert.True(tutor.isCurUpgradeTutorStepShowing(2));
+        Assert.Equal(GameObject.Find("Boards/buyButton").transform.parent, tutor.handTransform.parent);
+
+        Harness.Run("tap Boards/buyButton");
+        Assert.True(tutor.isCurUpgradeTutorStepShowing(3));
+        Assert.Equal(GameObject.Find("Boards/Upgrade/upgradeButton").transform.parent, tutor.handTransform.parent);
+        Harness.Run("tap Boards/Upgrade/backBg");
+        Assert.Equal(0, Y("Boards/Upgrade"));
+
+        Harness.Run("tap Boards/Upgrade/upgradeButton", "wait 0.5");
+        Assert.True(tutor.isCurUpgradeTutorStepShowing(4));
+        Harness.Run("tap Boards/Upgrade/backBg");
+        Assert.True(tutor.isCurUpgradeTutorStepShowing(5));
+        Assert.Equal(800, Y("Boards/Upgrade"));
+
+        Harness.Run("tap Boards/nextButton", "wait 1.5");
+        Assert.True(tutor.isCurUpgradeTutorStepShowing(6));
+        Assert.Equal(GameObject.Find("LevelMap/Chapter1").transform.parent, tutor.handTransform.parent);
+        Harness.NoErrors();
+    }
+
+    [Fact]
+    public void ChoosingWaitsForTheBarsAndTheListAndRefusesWhatCannotBePaid()
+    {
+        Returning();
+        // A second browse while the bars still rise is ignored.
+        Harness.Run("tap Play", "wait 1", "tap Riders/rightButton", "tap Riders/rightButton", "wait 0.5");
+        Assert.Equal("Leo", Text("Riders/LeftPart/PlayerData/nameLabel"));
+
+        // While the list is held the buttons wait; trick 7 (1200 dollars) opens the dollar page.
+        Harness.Run("tap Riders/actionButton", "wait 0.5", "tap action 6", "wait 0.5");
+        Harness.Run("press Tricks/ScrollView", "tap Tricks/buyButton", "release Tricks/ScrollView");
+        Assert.Equal(ScreenKind.ActionSelectScreen, Screen());
+        Harness.Run("tap Tricks/buyButton");
+        Assert.Equal(ScreenKind.ShopScreen, Screen());
+        Assert.Equal("5,000", Text("ShopPanel/Pack1/count"));
+        Assert.Equal(500, Settings.getDollarCnt());
+        Assert.Equal(0, Settings.getActionLevel(6));
         Harness.NoErrors();
     }
 }

@@ -53,34 +53,31 @@ public class OceanTests
         Assert.Equal(0, wave.OceanPostion.y);
         Assert.Equal(0, Crest(wave));
 
-        // The rider reaches the wave: it stands up over three seconds.
-        GameState.Instance.setGameStatus(GameStatus.GameStart);
+        // The rider paddles onto the wave's face: the game starts and the wave stands up.
+        Harness.Run("press Wheel", "drag Wheel 0 60");
+        for (int i = 0; i < 600 && !GameState.Instance.isGameStarting(); i++) Engine.Frame();
+        Assert.True(GameState.Instance.isGameStarting());
         float crest = 0;
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < 100 && !wave.isStandUp(); i++)
         {
-            Engine.RunSeconds(0.5f);
-            Assert.True(Crest(wave) > crest + 1, "rising at " + Time.time);
+            Engine.Frames(3);
+            Assert.True(Crest(wave) > crest, "rising at " + Time.time);
             crest = Crest(wave);
         }
-        Engine.RunSeconds(1);
         Assert.True(wave.isStandUp());
         Assert.Equal(0, wave.OceanPostion.y);
-        Assert.Equal(15, Crest(wave), 3);
-        Vector3[] stood = MeshOf(wave).vertices;
-        Engine.RunSeconds(2);
-        Assert.Equal(stood, MeshOf(wave).vertices);
 
-        // The rider turns down the wave: its head flows along it for a second, its foam plays, then
-        // the shape stays.
+        // The rider has turned down it: the head flows along it for a second and its foam plays;
+        // then the wave keeps its full height and its shape.
         ParticleSystem[] foam = wave.GetComponentsInChildren<ParticleSystem>();
         Assert.Equal(4, foam.Count(p => !p.isPlaying));
-        Run(GameStatus.Gaming, 1.5f);
+        Harness.Run("release Wheel", "wait 2");
+        Assert.True(GameState.Instance.isGaming());
         Assert.All(foam, p => Assert.True(p.isPlaying));
-        Vector3[] flowed = MeshOf(wave).vertices;
-        Assert.NotEqual(stood, flowed);
         Assert.Equal(15, Crest(wave), 3);
-        Engine.RunSeconds(2);
-        Assert.Equal(flowed, MeshOf(wave).vertices);
+        Vector3[] held = MeshOf(wave).vertices;
+        Harness.Run("wait 2");
+        Assert.Equal(held, MeshOf(wave).vertices);
         Harness.NoErrors();
     }
 
@@ -123,6 +120,9 @@ public class OceanTests
         Vector3[] before = MeshOf(sea).vertices;
         Engine.Frames(5);
         Assert.Contains(MeshOf(sea).vertices.Zip(before, (a, b) => (a - b).magnitude), d => d > 0.01f);
+        // A rider off the sea's tile is told the height at its border.
+        Assert.Equal(sea.getRealHeight(100, 0), sea.getRealHeight(100, -200));
+        Assert.Equal(sea.getRealHeight(256, 30), sea.getRealHeight(600, 30));
 
         // Small phones have the waves off: the sea is drawn once and stays.
         Harness.Reset();

@@ -5,22 +5,14 @@ using Xunit;
 public class PanelTests
 {
     // A player past the tutorials (unlocked up to the given level), back on the main menu.
-    static string Returning(int unlock = 1, string dir = null)
+    static void Returning(int unlock = 1)
     {
-        dir = Harness.Start(dir);
+        Harness.Start();
         Settings.curTutorStep = Settings.curUpgradeTutorStep = 20;
         Settings.curUnlockLevel = unlock;
         UILoadingScreenManager.loadMenuScreen();
         for (int i = 0; i < 300 && Application.loadedLevelName != "MainScreen"; i++) Engine.Frame();
         Harness.Run("wait 1");
-        return dir;
-    }
-
-    // Saves and starts the program again on the same save.
-    static void Restart(string dir)
-    {
-        Harness.Run("quit");
-        Harness.Start(dir);
     }
 
     static ScreenKind Screen { get { return GameState.Instance.getScreenKind(); } }
@@ -50,11 +42,7 @@ public class PanelTests
         Assert.True(Shown("StagePanel"));
         Assert.Equal("2-2", stages.levelLabel.text);
         Assert.Equal(6, Settings.curUsingMissionIndex);
-        NormalModelData data = AttributionInfo.normalModelData[6];
-        Assert.Equal(ZHelp.getNumFormat(new System.Text.StringBuilder(), data.aimScore), stages.aimScoreLabel.text);
-        Assert.Equal(ZHelp.getTimeFormat(new System.Text.StringBuilder(), data.gameTime), stages.timeLabel.text);
-        Assert.Equal(data.firstPassReward.ToString(), stages.goldLabel.text);
-        Assert.Equal(data.baseReward.ToString(), stages.dollarLabel.text);
+        Assert.Equal(new[] { "1,500", "00:01:30", "10", "210" }, new[] { stages.aimScoreLabel.text, stages.timeLabel.text, stages.goldLabel.text, stages.dollarLabel.text });
 
         Harness.Run("tap Stage3");
         Assert.Equal(6, Settings.curUsingMissionIndex);
@@ -212,6 +200,7 @@ public class PanelTests
             PlayerPrefs.Save();
             Harness.Start(dir);
         }
+        // The starting 500 and the seven days.
         Assert.Equal(500 + 500 + 1000 + 1500 + 2000 + 2500 + 3000 + 5000, Settings.getDollarCnt());
         Harness.Run("tap DailyBonus");
         Assert.Null(GameObject.Find("getButton"));
@@ -226,7 +215,8 @@ public class PanelTests
         int left = Settings.hoteSailLeftTime;
         Assert.InRange(left, 172796, 172798);
         Assert.Equal("47:59:" + (left % 60).ToString("00"), Text("HotSalePanel/leftTimeLabel"));
-        Restart(dir);
+        Harness.Run("quit");
+        Harness.Start(dir);
         Assert.InRange(Settings.hoteSailLeftTime, left - 2, left);
 
         Harness.Run("tap HotSale");

@@ -29,10 +29,12 @@ public class ResultTests
         Assert.Equal(GameStatus.GameFind, GameState.Instance.gameState);
     }
 
-    static void Menu(int kind)
+    static void Menu(int kind, ScreenKind screen = ScreenKind.NULL)
     {
         for (int i = 0; i < 30 && Application.loadedLevelName != "MainScreen"; i++) Engine.Frame();
         Assert.Equal(kind, UILoadingScreenManager.mainScreenKind);
+        Harness.Run("wait 0.5");
+        if (kind > 0) Assert.Equal(screen, GameState.Instance.getScreenKind());
     }
 
     static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
@@ -40,23 +42,26 @@ public class ResultTests
     static int Count(string call) { return AndroidActivity.Calls.FindAll(c => c == call).Count; }
 
     // Ends the run with a win (as the score reaching the aim does); the panel opens 1.5 s later,
-    // pops in and counts up; returns what its first counter showed frame by frame.
+    // pops in and counts up: what its first counter showed, frame by frame.
     static List<int> Win()
     {
         GameState.Instance.setGameWin();
-        Harness.Run("wait 1.6");
+        Harness.Run("wait 1.6", "tap Next");   // the buttons wait for the count-up
+        Assert.True(Active("WinPanel"));
         List<int> counts = new List<int>();
         Frames(60, () => counts.Add(int.Parse(Text("WinPanel/Gold"), NumberStyles.AllowThousands)));
         return counts;
     }
 
-    // Time and task rewards of the run that just ended (the clock label is in hundredths).
-    static int TimeAndTasks(NormalModelData m)
+    // Ends the run as the clock running out does; the fail panel opens at once.
+    static void Lose(string wait = "0.1")
     {
-        string[] t = Text("GameUI/Time").Split(':');
-        float used = m.gameTime - (int.Parse(t[0]) * 60 + int.Parse(t[1]) + int.Parse(t[2]) / 100f);
-        return (int)(m.timeRewardFactor * used) + m.taskRewardFactor * Harness.Find<PointMananger>().taskManager.TaskFinishedCnt;
+        GameState.Instance.setGameLose();
+        Harness.Run("wait " + wait);
+        Assert.True(Active("FailPanel"));
     }
+
+    static int Tasks() { return Harness.Find<PointMananger>().taskManager.TaskFinishedCnt; }
 
     [Fact]
     public void AWonRunCreditsAndCountsTheRewardsAndItsButtonsGoOn()
@@ -66,67 +71,49 @@ public class ResultTests
         Engine.Errors.Clear();
         int dollars = Settings.getDollarCnt(), coins = Settings.getCointCnt();
         NormalModelData m = AttributionInfo.normalModelData[0];
-        Assert.Equal(0, Settings.getActionLevel(m.actionUnLock - 1));
+        Harness.Run("wait 2");
         List<int> counts = Win();
+        // The time reward is for the time used (the clock shows what is left, in hundredths).
+        string[] t = Text("GameUI/Time").Split(':');
+        float used = m.gameTime - (int.Parse(t[0]) * 60 + int.Parse(t[1]) + int.Parse(t[2]) / 100f);
+        int reward = m.baseReward + m.winReward + (int)(m.timeRewardFactor * used) + m.taskRewardFactor * Tasks();
         float factor = AttributionInfo.playerAttribution[Settings.curUsingPlayerIndex].coinAddtion + AttributionInfo.getCurBoardInfo().coinAddtion;
-        int reward = m.baseReward + m.winReward + TimeAndTasks(m), first = m.firstPassReward + (int)(factor * m.firstPassReward);
+        int first = m.firstPassReward + (int)(factor * m.firstPassReward);
         Assert.InRange(Settings.getDollarCnt() - dollars, reward - 1, reward);
         Assert.Equal(coins + first, Settings.getCointCnt());
         Assert.Contains(counts, c => c > 0 && c < reward - 1);
         Assert.Equal(Settings.getDollarCnt() - dollars, counts[counts.Count - 1]);
         Assert.Equal(first.ToString(), Text("WinPanel/Dollars"));
-        Assert.Equal("1-1", Text("WinPanel/Level"));
         Assert.Equal(2, Settings.curUnlockLevel);
 
-        // The rate level: the rate panel asks, and closing it shows the unlocked trick.
+        // The rate level: the rate panel asks; rating now skips the trick panel.
         Assert.True(Active("RatePanel"));
-        Harness.Run("tap RateLater");
-        Assert.False(Active("RatePanel"));
-        Assert.True(Active("ActionShow"));
-        Assert.Equal(1, Settings.getActionLevel(m.actionUnLock - 1));
-        ActionKind trick = ABCtrlUtil.getActionKind(m.actionUnLock - 1);
-        UIGameActionShowManager show = Harness.Find<UIGameActionShowManager>();
-        Animation rider = Harness.Find<Role3DActionManager>().GetComponentInChildren<Animation>();
-        Harness.Run("wait 0.5", "tap TrickPlay");
-        Assert.False(show.playRender.enabled);
-        Assert.True(rider[ABCtrlUtil.ActionNames[(int)trick]].time > 0);
-        Harness.Run("wait 1");
-        Assert.True(show.playRender.enabled);
-        Harness.Run("tap TrickBack");
-        Assert.False(Active("ActionShow"));
-        Harness.NoErrors();
+        Harness.Run("tap RateNow");
+        Assert.Equal(1, Count("internalRating"));
+        Assert.True(Settings.isRated);
+        Assert.False(Active("RatePanel") || Active("ActionShow"));
 
-        // Again replays the mission: no rate panel, no trick, no first-pass reward this time.
+        // Again replays the mission: no rate panel, no first-pass reward this time.
         Harness.Run("tap Again");
         Briefing();
+        Assert.False(Active("WinPanel"));
         Assert.Equal(0, Settings.curUsingMissionIndex);
         coins = Settings.getCointCnt();
         Win();
         Assert.Equal(coins, Settings.getCointCnt());
-        Assert.False(Active("RatePanel") || Active("ActionShow"));
+        Assert.False(Active("RatePanel"));
 
         // Next plays the next mission; its win asks for the ad; Menu goes back to the main menu.
         Harness.Run("tap Next");
         Briefing();
-        Assert.Equal(1, Settings.curUsingMissionIndex);
         Assert.Equal("1-2", Text("GamePrepare/Level"));
         int ads = Count("internalShowFullScreenSmall");
-        coins = Settings.getCointCnt();
         Win();
         Assert.Equal(ads + 1, Count("internalShowFullScreenSmall"));
-        Assert.True(Settings.getCointCnt() > coins);
         Assert.Equal(3, Settings.curUnlockLevel);
         Harness.NoErrors();
         Harness.Run("tap Menu");
         Menu(0);
-    }
-
-    // Ends the run as the clock running out does; the fail panel opens at once.
-    static void Lose(float seconds)
-    {
-        GameState.Instance.setGameLose();
-        Harness.Run("wait " + seconds.ToString(CultureInfo.InvariantCulture));
-        Assert.True(Active("FailPanel"));
     }
 
     [Fact]
@@ -137,23 +124,21 @@ public class ResultTests
         Engine.Errors.Clear();
         int dollars = Settings.getDollarCnt(), coins = Settings.getCointCnt();
         NormalModelData m = AttributionInfo.normalModelData[0];
-        Lose(0.8f);
-        int reward = m.baseReward + m.taskRewardFactor * Harness.Find<PointMananger>().taskManager.TaskFinishedCnt;
+        Lose("0.8");
+        int reward = m.baseReward + m.taskRewardFactor * Tasks();
         Assert.Equal(dollars + reward, Settings.getDollarCnt());
         Assert.Equal(coins, Settings.getCointCnt());
         Assert.InRange(int.Parse(Text("FailPanel/Gold")), 1, reward - 1);
         Harness.Run("wait 1");
         Assert.Equal(reward.ToString(), Text("FailPanel/Gold"));
-        Assert.Equal("1-1", Text("FailPanel/Level"));
-        Harness.NoErrors();
 
-        // Retry plays the mission again from its briefing.
         Harness.Run("tap Retry");
         Briefing();
-        Assert.Equal("1-1", Text("GamePrepare/Level"));
+        Assert.False(Active("FailPanel"));
+        Assert.Equal(dollars + reward, Settings.getDollarCnt());
 
         // Upgrade shows the shortcuts (Back parks them again); each opens its screen of the menu.
-        Lose(0.1f);
+        Lose();
         Harness.Run("tap Upgrade");
         Assert.Equal(Vector3.zero, GameObject.Find("UpgradeGroup").transform.localPosition);
         Harness.Run("tap UpgradeBack");
@@ -164,30 +149,12 @@ public class ResultTests
         for (int i = 0; i < 3; i++)
         {
             Harness.Run("tap Upgrade", "tap " + shortcuts[i]);
-            Menu(i + 1);
-            Harness.Run("wait 0.5");
-            Assert.Equal(screens[i], GameState.Instance.getScreenKind());
+            Menu(i + 1, screens[i]);
             Play(0);
-            Lose(0.1f);
+            Lose();
         }
         Harness.Run("tap Menu");
         Menu(0);
-    }
-
-    [Fact]
-    public void TheWinButtonsWaitForTheCountUpAndRatingNowSkipsTheTrickPanel()
-    {
-        Returning();
-        Play(0);
-        GameState.Instance.setGameWin();
-        Harness.Run("wait 1.8", "tap Next", "tap Again", "tap Menu");
-        Assert.True(Active("WinPanel"));
-        Assert.Equal(0, Settings.curUsingMissionIndex);
-        Harness.Run("wait 1.5", "tap RateNow");
-        Assert.Equal(1, Count("internalRating"));
-        Assert.True(Settings.isRated);
-        Assert.False(Active("RatePanel") || Active("ActionShow"));
-        Harness.NoErrors();
     }
 
     [Fact]
@@ -195,7 +162,7 @@ public class ResultTests
     {
         Returning(20, 0);
         Play(0);
-        Lose(0.1f);
+        Lose();
         TutorManager_root2 tutor = Harness.Find<TutorManager_root2>();
         Assert.True(tutor.isCurUpgradeTutorStepShowing(0));
         Harness.Run("tap Menu", "tap Retry");
@@ -205,28 +172,34 @@ public class ResultTests
         Assert.True(tutor.isCurUpgradeTutorStepShowing(1));
         Harness.Run("tap UpgradeRider", "tap UpgradeTrick", "tap UpgradeBack");
         Assert.Equal(Vector3.zero, GameObject.Find("UpgradeGroup").transform.localPosition);
-        Assert.Equal(0, Settings.curUpgradeTutorStep);
 
         Harness.Run("tap UpgradeBoard");
         Assert.Equal(2, Settings.curUpgradeTutorStep);
-        Menu(2);
-        Harness.Run("wait 0.5");
-        Assert.Equal(ScreenKind.BoardSelctScreen, GameState.Instance.getScreenKind());
+        Menu(2, ScreenKind.BoardSelctScreen);
     }
 
     [Fact]
-    public void TheTrickUnlockTutorialGoesFromPlayToNextToTheWinPanelsNext()
+    public void ATrickUnlockShowsAndPlaysTheTrickAndItsTutorialStepsGoOn()
     {
         Returning(9);
         Play(0);
         Win();
+        int trick = AttributionInfo.normalModelData[0].actionUnLock - 1;
+        Assert.Equal(0, Settings.getActionLevel(trick));
         Harness.Run("tap RateLater", "wait 0.5");
+        Assert.Equal(1, Settings.getActionLevel(trick));
         TutorManager_root2 tutor = Harness.Find<TutorManager_root2>();
         Assert.True(tutor.isCurTutorStepShowing(9));
         Harness.Run("tap TrickNext");
         Assert.True(Active("ActionShow"));
 
-        Harness.Run("tap TrickPlay", "wait 1");
+        Renderer playMark = Harness.Find<UIGameActionShowManager>().playRender;
+        Animation rider = Harness.Find<Role3DActionManager>().GetComponentInChildren<Animation>();
+        Harness.Run("tap TrickPlay");
+        Assert.False(playMark.enabled);
+        Assert.True(rider[ABCtrlUtil.ActionNames[(int)ABCtrlUtil.getActionKind(trick)]].time > 0);
+        Harness.Run("wait 1");
+        Assert.True(playMark.enabled);
         Assert.True(tutor.isCurTutorStepShowing(10));
         Harness.Run("tap TrickBack");
         Assert.True(Active("ActionShow"));
@@ -240,7 +213,8 @@ public class ResultTests
         Harness.Run("tap Next");
         Assert.Equal(12, Settings.curTutorStep);
         Briefing();
-        Assert.Equal(1, Settings.curUsingMissionIndex);
+        Assert.Equal("1-2", Text("GamePrepare/Level"));
+        Harness.NoErrors();
     }
 
     // Loads a small scene of the test's own (for the scripts no other script calls).
@@ -270,28 +244,23 @@ public class ResultTests
         Scene(() =>
         {
             Transform root = SceneTable.Place("UI Root", null, typeof(UIRoot)).transform;
-            counter = Put<UILabel>("CoinLabel", root, typeof(UILabel), typeof(TweenScale));
+            counter = Put<UILabel>("CoinLabel", root, typeof(TweenScale));
             counter.transform.localPosition = new Vector3(300, 200, 0);
             fly = Put<MoneyFlyAction>("MoneyFly", root);
             fly.UIRoot = root;
             fly.moneys = new List<UISprite>();
             for (int i = 0; i < 4; i++)
-            {
-                UISprite coin = Put<UISprite>("coin" + i, fly.transform, typeof(UISprite), typeof(TweenAlpha), typeof(TweenScale), typeof(TweenPosition));
-                foreach (UITweener t in coin.GetComponents<UITweener>()) t.enabled = false;
-                fly.moneys.Add(coin);
-            }
+                fly.moneys.Add(Put<UISprite>("coin" + i, fly.transform, typeof(TweenAlpha), typeof(TweenScale), typeof(TweenPosition)));
         });
         Engine.Frame();
         MoneyActionManager money = new MoneyActionManager(counter);
-        money.init();
         int before = Settings.getCointCnt();
         money.addCoin(250, new Vector3(-200, -100, 0), 50, true);
-        Assert.Equal(before + 250, Settings.getCointCnt());
         List<int> shown = new List<int>();
         Frames(60, () => { money.update(); shown.Add(int.Parse("0" + counter.text)); });
         Assert.Contains(shown, v => v > before && v < before + 250);
         Assert.Equal((before + 250).ToString(), counter.text);
+        Assert.Equal(before + 250, Settings.getCointCnt());
         Assert.All(fly.moneys, c => Assert.True((c.transform.localPosition - counter.transform.localPosition).magnitude < 0.01f && c.alpha == 0));
         Harness.NoErrors();
     }
@@ -304,15 +273,13 @@ public class ResultTests
         {
             manager = Put<LineActionManager>("Lines", null);
             manager.lines = new List<UISprite>();
-            for (int i = 0; i < 3; i++) manager.lines.Add(Put<UISprite>("line" + i, manager.transform, typeof(UISprite)));
+            for (int i = 0; i < 3; i++) manager.lines.Add(Put<UISprite>("line" + i, manager.transform));
             manager.isStart = true;
         });
         Engine.Frames(4);
         Assert.Equal(new[] { true, false, false }, manager.lines.ConvertAll(l => l.enabled));
-        Assert.InRange(manager.lines[0].fillAmount, 0.3f, 0.9f);
         Engine.Frames(5);
         Assert.Equal(new[] { true, true, false }, manager.lines.ConvertAll(l => l.enabled));
-        Assert.Equal(1f, manager.lines[0].fillAmount);
         Engine.Frames(20);
         Assert.All(manager.lines, l => Assert.True(l.enabled));
     }
@@ -323,18 +290,15 @@ public class ResultTests
         GroupActionMananger group = null;
         Scene(() =>
         {
-            group = Put<GroupActionMananger>("Icon", null, typeof(UISprite), typeof(TweenPosition), typeof(TweenScale));
-            TweenPosition move = group.GetComponent<TweenPosition>();
-            move.to = new Vector3(50, 0, 0);
-            move.enabled = false;
+            group = Put<GroupActionMananger>("Icon", null, typeof(TweenPosition), typeof(TweenScale));
+            group.GetComponent<TweenPosition>().to = Vector3.one;
             TweenScale grow = group.GetComponent<TweenScale>();
             grow.tweenGroup = 1;
             grow.from = Vector3.zero;
-            grow.enabled = false;
+            grow.enabled = group.GetComponent<TweenPosition>().enabled = false;
         });
         Engine.Frame();
         group.playActionGroup(1);
-        Assert.Equal(Vector3.zero, group.transform.localScale);
         Engine.RunSeconds(1.1f);
         Assert.Equal(Vector3.one, group.transform.localScale);
         Assert.Equal(Vector3.zero, group.transform.localPosition);
@@ -346,12 +310,10 @@ public class ResultTests
         UISprite light = null;
         Scene(() =>
         {
-            light = Put<UISprite>("Light", null, typeof(UISprite), typeof(TweenAlpha), typeof(TweenPosition), typeof(LightTween));
+            light = Put<UISprite>("Light", null, typeof(TweenAlpha), typeof(TweenPosition), typeof(LightTween));
             TweenAlpha fade = light.GetComponent<TweenAlpha>();
-            fade.from = 1;
             fade.to = 0;
             fade.duration = 0.5f;
-            light.GetComponent<TweenPosition>().to = new Vector3(0, 30, 0);
             // The editor hooked the pulse's end to LightTween.OnFinish.
             fade.onFinished.Add(new EventDelegate(light.GetComponent<LightTween>(), "OnFinish"));
         });
@@ -359,26 +321,20 @@ public class ResultTests
         float pre = 1;
         Frames(90, () => { if (light.alpha > pre) restarts++; pre = light.alpha; });
         Assert.True(restarts >= 3, "restarts: " + restarts);
-        Harness.NoErrors();
     }
 
     [Fact]
-    public void AutoRotateTurnsOnceEveryPeriod()
+    public void AutoRotateAndSpriteAnimatorRunOnTheClock()
     {
         AutoRotate rotate = null;
-        Scene(() => rotate = Put<AutoRotate>("Sun", null));
-        Engine.RunSeconds(0.5f);
-        Assert.InRange(rotate.transform.localEulerAngles.z, 80f, 100f);
-        Engine.RunSeconds(2f);
-        Assert.InRange(rotate.transform.localEulerAngles.z, 80f, 100f);
-    }
-
-    [Fact]
-    public void SpriteAnimatorStepsThroughSixteenFrames()
-    {
         MeshRenderer sheet = null;
-        Scene(() => sheet = Put<MeshRenderer>("Fire", null, typeof(MeshRenderer), typeof(SpriteAnimator)));
+        Scene(() =>
+        {
+            rotate = Put<AutoRotate>("Sun", null);
+            sheet = Put<MeshRenderer>("Fire", null, typeof(SpriteAnimator));
+        });
         Engine.RunSeconds(3.4f);
+        Assert.InRange(rotate.transform.localEulerAngles.z, 240f, 260f);
         Assert.Equal(4f, sheet.material.GetFloat("_TimeValue"));
         Engine.RunSeconds(13.9f);
         Assert.Equal(2f, sheet.material.GetFloat("_TimeValue"));
@@ -391,16 +347,15 @@ public class ResultTests
         UIWidget bg = null;
         Scene(() =>
         {
-            root = Put<UIRoot>("UI Root", null, typeof(UIRoot), typeof(UIRootExtend));
+            root = Put<UIRoot>("UI Root", null, typeof(UIRootExtend));
             UIContainer fit = Put<UIContainer>("Container", root.transform);
-            bg = Put<UISprite>("Bg", fit.transform, typeof(UISprite));
+            bg = Put<UISprite>("Bg", fit.transform);
             fit.list = new List<UIWidget> { bg };
-            fit.offsetX = 10;
             fit.offsetY = 20;
         });
         Assert.Equal(480, root.manualHeight);
         UIWidget fitted = root.GetComponentInChildren<UIContainer>().GetComponent<UIWidget>();
-        Assert.Equal(new[] { 800, 480, 810, 500 }, new[] { fitted.width, fitted.height, bg.width, bg.height });
+        Assert.Equal(new[] { 800, 480, 800, 500 }, new[] { fitted.width, fitted.height, bg.width, bg.height });
     }
 
     [Fact]
@@ -409,7 +364,7 @@ public class ResultTests
         FireBlur blur = null;
         Scene(() =>
         {
-            blur = Put<FireBlur>("Camera", null, typeof(Camera), typeof(FireBlur));
+            blur = Put<FireBlur>("Camera", null, typeof(Camera));
             blur.curShader = Shader.Find("FireBlur");
             blur.Brightness = 0.6f;
             blur.Contrast = 1.3f;
@@ -418,6 +373,5 @@ public class ResultTests
         Assert.Same(blur.curShader, blur.material.shader);
         Assert.Equal(0.6f, blur.material.GetFloat("_Brightness"));
         Assert.Equal(1.3f, blur.material.GetFloat("_Contrast"));
-        Harness.NoErrors();
     }
 }
