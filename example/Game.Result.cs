@@ -11,31 +11,35 @@ public static partial class SceneTable
     {
         GameObject win = ResultPanel("WinPanel", root, typeof(UIGameWinManager));
         UIGameWinManager winManager = win.GetComponent<UIGameWinManager>();
+        winManager.winAction = win.GetComponent<TweenScale>();
+        winManager.downButtonShowAction = win.GetComponentInChildren<TweenPosition>();
         winManager.winAction.onFinished.Add(new EventDelegate(winManager, "setWinActionFinished"));
         Transform buttons = winManager.downButtonShowAction.transform;
         winManager.menuButton = Place("Menu", buttons, typeof(UISprite));
         winManager.againButton = Place("Again", buttons, typeof(UISprite));
         winManager.nextButton = Place("Next", buttons, typeof(UISprite));
-        winManager.missionLevel = ResultLabel("Level", win.transform);
-        winManager.scoreLabel = ResultLabel("Score", win.transform);
-        winManager.baseDollarLabel = ResultLabel("Dollars", win.transform);
-        winManager.moreDollarLabel = ResultLabel("DollarsMore", win.transform);
-        winManager.baseGoldLabel = ResultLabel("Gold", win.transform);
-        winManager.moreGoldLabel = ResultLabel("GoldMore", win.transform);
+        winManager.missionLevel = Label("Level", win.transform);
+        winManager.scoreLabel = Label("Score", win.transform);
+        winManager.baseDollarLabel = Label("Dollars", win.transform);
+        winManager.moreDollarLabel = Label("DollarsMore", win.transform);
+        winManager.baseGoldLabel = Label("Gold", win.transform);
+        winManager.moreGoldLabel = Label("GoldMore", win.transform);
 
         GameObject fail = ResultPanel("FailPanel", root, typeof(UIGameFailedManager));
         UIGameFailedManager failManager = fail.GetComponent<UIGameFailedManager>();
+        failManager.winAction = fail.GetComponent<TweenScale>();
+        failManager.downButtonShowAction = fail.GetComponentInChildren<TweenPosition>();
         failManager.winAction.onFinished.Add(new EventDelegate(failManager, "setWinActionFinished"));
         buttons = failManager.downButtonShowAction.transform;
         failManager.menuButton = Place("Menu", buttons, typeof(UISprite));
         failManager.retryButton = Place("Retry", buttons, typeof(UISprite));
         failManager.upgradeButton = Place("Upgrade", buttons, typeof(UISprite));
-        failManager.missionLevel = ResultLabel("Level", fail.transform);
-        failManager.scoreLabel = ResultLabel("Score", fail.transform);
-        failManager.baseDollarLabel = ResultLabel("Dollars", fail.transform);
-        failManager.moreDollarLabel = ResultLabel("DollarsMore", fail.transform);
-        failManager.baseGoldLabel = ResultLabel("Gold", fail.transform);
-        failManager.moreGoldLabel = ResultLabel("GoldMore", fail.transform);
+        failManager.missionLevel = Label("Level", fail.transform);
+        failManager.scoreLabel = Label("Score", fail.transform);
+        failManager.baseDollarLabel = Label("Dollars", fail.transform);
+        failManager.moreDollarLabel = Label("DollarsMore", fail.transform);
+        failManager.baseGoldLabel = Label("Gold", fail.transform);
+        failManager.moreGoldLabel = Label("GoldMore", fail.transform);
         // The upgrade shortcuts wait parked above the screen and pop in on Upgrade.
         GameObject upgrade = Place("UpgradeGroup", fail.transform, typeof(TweenScale));
         upgrade.transform.localPosition = new Vector3(0, 800, 0);
@@ -89,28 +93,18 @@ public static partial class SceneTable
         foreach (GameObject panel in new[] { win, fail, trick, rate }) panel.SetActive(false);
     }
 
-    // A result panel: it pops in (winAction: its count-up waits for the end) and its buttons rise
-    // from below once the count-up is done (downButtonShowAction).
+    // A result panel: it pops in (its count-up waits for the end) and its buttons rise from below
+    // once the count-up is done.
     static GameObject ResultPanel(string name, Transform root, System.Type manager)
     {
         GameObject panel = Place(name, root, manager, typeof(TweenScale));
+        ResultPop(panel);
         GameObject buttons = Place("Buttons", panel.transform, typeof(TweenPosition));
         TweenPosition rise = buttons.GetComponent<TweenPosition>();
         rise.from = new Vector3(0, -200, 0);
         rise.duration = 0.4f;
         rise.enabled = false;
         buttons.transform.localPosition = rise.from;
-        UITweener pop = ResultPop(panel);
-        if (manager == typeof(UIGameWinManager))
-        {
-            panel.GetComponent<UIGameWinManager>().winAction = pop;
-            panel.GetComponent<UIGameWinManager>().downButtonShowAction = rise;
-        }
-        else
-        {
-            panel.GetComponent<UIGameFailedManager>().winAction = pop;
-            panel.GetComponent<UIGameFailedManager>().downButtonShowAction = rise;
-        }
         return panel;
     }
 
@@ -121,10 +115,5 @@ public static partial class SceneTable
         pop.duration = 0.4f;
         pop.enabled = false;
         return pop;
-    }
-
-    static UILabel ResultLabel(string name, Transform parent)
-    {
-        return Place(name, parent, typeof(UILabel)).GetComponent<UILabel>();
     }
 }

@@ -27,8 +27,8 @@ public static partial class SceneTable
         playerCtrl.roles = RiderPrefabs();
         playerCtrl.boards = new List<GameObject>();
         for (int i = 0; i < GameDefine.boardTextureName.Length; i++) playerCtrl.boards.Add(Resources.Load("Game/Board" + i) as GameObject);
-        playerCtrl.tmpxx = 5f;
-        playerCtrl.viscousForceStep1 = 40f;
+        playerCtrl.tmpxx = 5f;                 // the rider takes off within 5 of the crest
+        playerCtrl.viscousForceStep1 = 40f;    // the drag from 40 to 60 goes on from the drag below 40
         PlayerFootPosition feet = player.GetComponent<PlayerFootPosition>();
         feet.leftFoot = Place("LeftFoot", rotation).transform;
         feet.leftFoot.localPosition = new Vector3(0, 0, -1);
@@ -61,7 +61,7 @@ public static partial class SceneTable
         control.GetComponent<GameStartingCtrl>().ocean_transform = wave.transform;
         control.GetComponent<GameStartingCtrl>().player = player.transform;
 
-        GameInterface(chapter, cam.GetComponent<Camera>());
+        GameInterface(cam.GetComponent<Camera>());
     }
 
     static List<GameObject> RiderPrefabs()
@@ -73,7 +73,7 @@ public static partial class SceneTable
 
     // The interface: the briefing, the wheel and the A/B buttons, clock, score and energy, tasks,
     // trick icons, pause panel, the tutorials and the result panels.
-    static void GameInterface(int chapter, Camera mainCamera)
+    static void GameInterface(Camera mainCamera)
     {
         GameObject root = Place("UI Root", null, typeof(UIRoot), typeof(GameCtrl), typeof(PointMananger), typeof(UIGameScreenManager));
         root.GetComponent<UIRoot>().manualHeight = 480;
@@ -242,23 +242,6 @@ public static partial class SceneTable
             m2.discribeLabel = text.GetComponent<UILabel>();
             m2.bgSprite = tutor.GetComponent<UISprite>();
         }
-    }
-
-    static UILabel Label(string name, Transform parent)
-    {
-        return Place(name, parent, typeof(UILabel)).GetComponent<UILabel>();
-    }
-
-    // A fade of the widget on go, of the given tween group, kept off until played.
-    static TweenAlpha Fade(GameObject go, int group, float from, float to, float duration)
-    {
-        TweenAlpha t = go.AddComponent<TweenAlpha>();
-        t.tweenGroup = group;
-        t.from = from;
-        t.to = to;
-        t.duration = duration;
-        t.enabled = false;
-        return t;
     }
 
     // The riders (an Animation with every clip the game plays, and PlayerPart on the first child)

@@ -5,6 +5,7 @@ public static partial class SceneTable
 {
     static void MainScreen()
     {
+        Place("GameState", null, typeof(GameState));
         // The 3D view: the menu's drag turns the camera, its pivot is moved per screen.
         GameObject pivot = Place("CameraRotate", null);
         GameObject camera = Place("Main Camera", pivot.transform, typeof(Camera));

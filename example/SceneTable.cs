@@ -27,11 +27,29 @@ public static partial class SceneTable
         return go;
     }
 
+    static UILabel Label(string name, Transform parent)
+    {
+        return Place(name, parent, typeof(UILabel)).GetComponent<UILabel>();
+    }
+
+    // A fade of the widget on go, of the given tween group, kept off until played.
+    static TweenAlpha Fade(GameObject go, int group, float from, float to, float duration)
+    {
+        TweenAlpha t = go.AddComponent<TweenAlpha>();
+        t.tweenGroup = group;
+        t.from = from;
+        t.to = to;
+        t.duration = duration;
+        t.enabled = false;
+        return t;
+    }
+
     static void Loading()
     {
         // Platform keeps itself across scenes; the startup driver and the dialogs it opens live on it.
         Place("Platform", null, typeof(Platform), typeof(TestTest), typeof(Doodle.UIManagerBase));
         Place("ReadDataManager", null, typeof(ReadDataManager));
+        Place("GameState", null, typeof(GameState));
         GameObject root = Place("UI Root", null, typeof(UIRoot));
         Place("Loading", root.transform, typeof(UILoadingScreenManager));
     }

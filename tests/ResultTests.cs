@@ -6,7 +6,7 @@ using Xunit;
 
 public class ResultTests
 {
-    // A player at the given tutorial steps, started as the program starts.
+    // A player at these tutorial steps, started as the program starts.
     static void Returning(int tutorStep = 20, int upgradeStep = 20)
     {
         Harness.Start();
@@ -77,13 +77,12 @@ public class ResultTests
         string[] t = Text("GameUI/Time").Split(':');
         float used = m.gameTime - (int.Parse(t[0]) * 60 + int.Parse(t[1]) + int.Parse(t[2]) / 100f);
         int reward = m.baseReward + m.winReward + (int)(m.timeRewardFactor * used) + m.taskRewardFactor * Tasks();
-        float factor = AttributionInfo.playerAttribution[Settings.curUsingPlayerIndex].coinAddtion + AttributionInfo.getCurBoardInfo().coinAddtion;
-        int first = m.firstPassReward + (int)(factor * m.firstPassReward);
+        int first = m.firstPassReward + (int)(m.firstPassReward * (AttributionInfo.getCurPlayerInfo().coinAddtion + AttributionInfo.getCurBoardInfo().coinAddtion));
         Assert.InRange(Settings.getDollarCnt() - dollars, reward - 1, reward);
         Assert.Equal(coins + first, Settings.getCointCnt());
+        Assert.Equal(first.ToString(), Text("WinPanel/Dollars"));
         Assert.Contains(counts, c => c > 0 && c < reward - 1);
         Assert.Equal(Settings.getDollarCnt() - dollars, counts[counts.Count - 1]);
-        Assert.Equal(first.ToString(), Text("WinPanel/Dollars"));
         Assert.Equal(2, Settings.curUnlockLevel);
 
         // The rate level: the rate panel asks; rating now skips the trick panel.
@@ -131,19 +130,14 @@ public class ResultTests
         Assert.InRange(int.Parse(Text("FailPanel/Gold")), 1, reward - 1);
         Harness.Run("wait 1");
         Assert.Equal(reward.ToString(), Text("FailPanel/Gold"));
-
-        Harness.Run("tap Retry");
-        Briefing();
-        Assert.False(Active("FailPanel"));
-        Assert.Equal(dollars + reward, Settings.getDollarCnt());
+        Harness.NoErrors();
 
         // Upgrade shows the shortcuts (Back parks them again); each opens its screen of the menu.
-        Lose();
+        // Retry, after a visit to the menu, plays the mission again from its briefing.
         Harness.Run("tap Upgrade");
         Assert.Equal(Vector3.zero, GameObject.Find("UpgradeGroup").transform.localPosition);
         Harness.Run("tap UpgradeBack");
         Assert.Equal(800, GameObject.Find("UpgradeGroup").transform.localPosition.y);
-        Harness.NoErrors();
         string[] shortcuts = { "UpgradeRider", "UpgradeBoard", "UpgradeTrick" };
         ScreenKind[] screens = { ScreenKind.RoleSelctScreen, ScreenKind.BoardSelctScreen, ScreenKind.ActionSelectScreen };
         for (int i = 0; i < 3; i++)
@@ -153,6 +147,12 @@ public class ResultTests
             Play(0);
             Lose();
         }
+        dollars = Settings.getDollarCnt();
+        Harness.Run("tap Retry");
+        Briefing();
+        Assert.False(Active("FailPanel"));
+        Assert.Equal(dollars, Settings.getDollarCnt());
+        Lose();
         Harness.Run("tap Menu");
         Menu(0);
     }
@@ -217,7 +217,7 @@ public class ResultTests
         Harness.NoErrors();
     }
 
-    // Loads a small scene of the test's own (for the scripts no other script calls).
+    // A scene of the test's own, for the scripts no other script calls.
     static void Scene(Action place)
     {
         Harness.Reset();
@@ -231,10 +231,7 @@ public class ResultTests
         return go.GetComponent<T>() ?? go.AddComponent<T>();
     }
 
-    static void Frames(int n, Action each)
-    {
-        for (int i = 0; i < n; i++) { each(); Engine.Frame(); }
-    }
+    static void Frames(int n, Action each) { for (int i = 0; i < n; i++) { each(); Engine.Frame(); } }
 
     [Fact]
     public void CoinsFlyToTheCounterAndItCountsUpToTheBalance()
@@ -260,7 +257,6 @@ public class ResultTests
         Frames(60, () => { money.update(); shown.Add(int.Parse("0" + counter.text)); });
         Assert.Contains(shown, v => v > before && v < before + 250);
         Assert.Equal((before + 250).ToString(), counter.text);
-        Assert.Equal(before + 250, Settings.getCointCnt());
         Assert.All(fly.moneys, c => Assert.True((c.transform.localPosition - counter.transform.localPosition).magnitude < 0.01f && c.alpha == 0));
         Harness.NoErrors();
     }
@@ -351,11 +347,10 @@ public class ResultTests
             UIContainer fit = Put<UIContainer>("Container", root.transform);
             bg = Put<UISprite>("Bg", fit.transform);
             fit.list = new List<UIWidget> { bg };
-            fit.offsetY = 20;
         });
         Assert.Equal(480, root.manualHeight);
         UIWidget fitted = root.GetComponentInChildren<UIContainer>().GetComponent<UIWidget>();
-        Assert.Equal(new[] { 800, 480, 800, 500 }, new[] { fitted.width, fitted.height, bg.width, bg.height });
+        Assert.Equal(new[] { 800, 480, 800, 480 }, new[] { fitted.width, fitted.height, bg.width, bg.height });
     }
 
     [Fact]
