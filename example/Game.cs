@@ -251,24 +251,7 @@ public static partial class SceneTable
         for (int i = 0; i < GameDefine.roleTextureName.Length; i++)
         {
             string name = GameDefine.roleTextureName[i];
-            Engine.Prefabs["Game/Rider" + i] = () =>
-            {
-                GameObject role = new GameObject(name);
-                Animation anim = role.AddComponent<Animation>();
-                List<string> clips = new List<string>(ABCtrlUtil.ActionNames);
-                clips.Add("pose");
-                foreach (string c in clips)
-                {
-                    bool loop = c == "normal" || c.StartsWith("armpull") && c != "armpull_up";
-                    anim.AddClip(new AnimationClip { name = c, wrapMode = loop ? WrapMode.Loop : WrapMode.Once }, c);
-                }
-                GameObject body = Place("Body", role.transform, typeof(PlayerPart));
-                PlayerPart part = body.GetComponent<PlayerPart>();
-                part.roleMaterial = new Material((Shader)null);
-                part.boardParent = Place("BoardParent", body.transform).transform;
-                part.failedTarget = Place("FailedTarget", body.transform).transform;
-                return role;
-            };
+            Engine.Prefabs["Game/Rider" + i] = () => RiderModel(name);
         }
         for (int i = 0; i < GameDefine.boardTextureName.Length; i++)
         {

@@ -103,7 +103,7 @@ public static partial class SceneTable
         for (int i = 0; i < 4; i++)
         {
             int n = i;
-            if (n < 2) Engine.Prefabs[RiderPath + n] = () => Rider("Rider" + n);
+            if (n < 2) Engine.Prefabs[RiderPath + n] = () => RiderModel("Rider" + n);
             Engine.Prefabs[BoardPath + n] = () =>
             {
                 GameObject board = Place("Board" + n, null, typeof(MeshRenderer));
@@ -118,18 +118,6 @@ public static partial class SceneTable
             Place("on", foot.transform, typeof(UISprite));
             return foot;
         };
-    }
-
-    // A rider model: every trick's clip and the looping "pose"; PlayerPart (material, board mount) on child 0.
-    static GameObject Rider(string name)
-    {
-        GameObject go = Place(name, null, typeof(Animation));
-        Animation animation = go.GetComponent<Animation>();
-        foreach (string clip in ABCtrlUtil.ActionNames) animation.AddClip(new AnimationClip(), clip);
-        animation.AddClip(new AnimationClip { wrapMode = WrapMode.Loop }, "pose");
-        animation.clip = animation["pose"].clip;
-        Place("body", go.transform, typeof(PlayerPart)).GetComponent<PlayerPart>().roleMaterial = new Material((Shader)null);
-        return go;
     }
 
     static List<GameObject> Models(string path, int count)

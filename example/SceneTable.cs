@@ -1,6 +1,7 @@
 // The scene table: what each scene and each prefab path holds, as the editor placed it. The
 // engine stand-in binds every inspector field left empty here (see ../shared/DESIGN.md).
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class SceneTable
@@ -42,6 +43,27 @@ public static partial class SceneTable
         t.duration = duration;
         t.enabled = false;
         return t;
+    }
+
+    // A rider model: an Animation with every clip the game plays and the menu's looping "pose",
+    // and PlayerPart (material, board mount, fail target) on the first child.
+    static GameObject RiderModel(string name)
+    {
+        GameObject role = new GameObject(name);
+        Animation anim = role.AddComponent<Animation>();
+        List<string> clips = new List<string>(ABCtrlUtil.ActionNames);
+        clips.Add("pose");
+        foreach (string c in clips)
+        {
+            bool loop = c == "pose" || c == "normal" || c.StartsWith("armpull") && c != "armpull_up";
+            anim.AddClip(new AnimationClip { name = c, wrapMode = loop ? WrapMode.Loop : WrapMode.Once }, c);
+        }
+        GameObject body = Place("Body", role.transform, typeof(PlayerPart));
+        PlayerPart part = body.GetComponent<PlayerPart>();
+        part.roleMaterial = new Material((Shader)null);
+        part.boardParent = Place("BoardParent", body.transform).transform;
+        part.failedTarget = Place("FailedTarget", body.transform).transform;
+        return role;
     }
 
     static void Loading()
