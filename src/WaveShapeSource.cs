@@ -52,7 +52,6 @@ public abstract class WaveShapeSource
     public float EdgeMaxX;
     public float outLineX;
 
-    private GameObject clone;
     private Transform m_transform;
     private List<ParticleSystem> waveDownParticle;
     private Vector3[] vertices;
@@ -74,7 +73,7 @@ public abstract class WaveShapeSource
     /// </summary>
     protected abstract float getFaceHeight(float t);
 
-    public void setClone(GameObject _clone) { clone = _clone; }
+    public void setClone(GameObject _clone) { }
 
     public void setTransform(Transform _transform) { m_transform = _transform; }
 

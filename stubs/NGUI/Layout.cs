@@ -7,14 +7,10 @@ public class UIRoot : MonoBehaviour
     public int manualHeight = 720;
 }
 
-/// <summary>Lays its children out in one row (or column) of cells.</summary>
+/// <summary>Lays its children out in one row of cells.</summary>
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
     public float cellWidth = 200f;
-    public float cellHeight = 200f;
     public bool repositionNow;
 
     void Update()
@@ -52,10 +48,7 @@ public class UIGrid : MonoBehaviour
 
     void Place(Transform t, int slot)
     {
-        float z = t.localPosition.z;
-        t.localPosition = arrangement == Arrangement.Horizontal
-            ? new Vector3(cellWidth * slot, 0f, z)
-            : new Vector3(0f, -cellHeight * slot, z);
+        t.localPosition = new Vector3(cellWidth * slot, 0f, t.localPosition.z);
     }
 }
 

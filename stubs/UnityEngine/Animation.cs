@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Default = 0, Once = 1, Loop = 2, ClampForever = 8 }
 
     public sealed class AnimationClip : Object
     {
@@ -16,8 +16,7 @@ namespace UnityEngine
     public sealed class AnimationState
     {
         public AnimationClip clip;
-        public string name;
-        public float time, speed = 1f, weight;
+        public float time, speed = 1f;
         public bool enabled;
         public WrapMode wrapMode;
 
@@ -51,7 +50,7 @@ namespace UnityEngine
 
         void AddState(AnimationClip c)
         {
-            States[c.name] = new AnimationState { clip = c, name = c.name, wrapMode = c.wrapMode != WrapMode.Default ? c.wrapMode : wrapMode };
+            States[c.name] = new AnimationState { clip = c, wrapMode = c.wrapMode != WrapMode.Default ? c.wrapMode : wrapMode };
         }
 
         public AnimationState this[string name]
@@ -77,9 +76,8 @@ namespace UnityEngine
             AnimationState s = this[name];
             if (s == null) return false;
             foreach (AnimationState o in States.Values)
-                if (o != s) { o.enabled = false; o.time = 0; o.weight = 0; }
+                if (o != s) { o.enabled = false; o.time = 0; }
             s.enabled = true;
-            s.weight = 1;
             return true;
         }
 

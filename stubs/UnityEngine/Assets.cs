@@ -50,17 +50,13 @@ namespace UnityEngine
         public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
-    public class Texture : Object
-    {
-        public int width, height;
-    }
+    public class Texture : Object { }
 
-    public enum TextureFormat { ARGB32 = 5, RGB24 = 3, RGBA32 = 4 }
+    public enum TextureFormat { RGB24 = 3 }
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { }
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
         public byte[] EncodeToPNG() { return new byte[0]; }
@@ -73,20 +69,15 @@ namespace UnityEngine
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public Shader shader;
 
-        Material() { }   // a blank placeholder (Resources.Load of art)
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; foreach (var kv in source.values) values[kv.Key] = kv.Value; }
 
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
         T Get<T>(string key) { object v; return values.TryGetValue(key, out v) ? (T)v : default(T); }
         public void SetFloat(string key, float v) { values[key] = v; }
         public float GetFloat(string key) { return Get<float>(key); }
         public void SetColor(string key, Color v) { values[key] = v; }
-        public Color GetColor(string key) { return Get<Color>(key); }
         public void SetVector(string key, Vector4 v) { values[key] = v; }
-        public Vector4 GetVector(string key) { return Get<Vector4>(key); }
         public void SetTexture(string key, Texture v) { values[key] = v; }
         public Texture GetTexture(string key) { return Get<Texture>(key); }
     }

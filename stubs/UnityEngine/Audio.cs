@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's AudioSource and AudioClip (the engine is not rebuilt here): nothing is
-// heard; a source records what it plays (isPlaying, the one-shot count and clip) so a test can see it.
+// heard; a source records what it plays (isPlaying, the one-shot count) so a test can see it.
 namespace UnityEngine
 {
     public sealed class AudioClip : Object
@@ -13,13 +13,12 @@ namespace UnityEngine
         public bool loop;
         float time;
         public bool isPlaying { get; private set; }
-        // Test hooks: the one-shots played so far and the last of them.
+        // Test hook: the one-shots played so far.
         public int oneShotCount;
-        public AudioClip lastOneShot;
 
         public void Play() { if ((object)clip != null) { time = 0; isPlaying = true; } }
         public void Stop() { isPlaying = false; time = 0; }
-        public void PlayOneShot(AudioClip c) { oneShotCount++; lastOneShot = c; }
+        public void PlayOneShot(AudioClip c) { oneShotCount++; }
 
         // A clip that does not loop ends after its length.
         void Update()

@@ -9,7 +9,6 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -23,7 +22,6 @@ namespace UnityEngine
         public static List<Exception> Errors = new List<Exception>();
         public static TextWriter LogEcho;                    // also gets every log line when set
         public static TextWriter Out = Console.Out;          // where the console's answers go
-        public static string Log { get { return log.ToString(); } }
 
         enum Mode { Live, Placing, Asset }
         static Mode mode = Mode.Live;
@@ -37,18 +35,17 @@ namespace UnityEngine
         static HashSet<KeyValuePair<Component, string>> keepEmpty = new HashSet<KeyValuePair<Component, string>>();
         static HashSet<GameObject> held = new HashSet<GameObject>();   // pressed by "press", not yet released
         static Dictionary<Tuple<Type, string, bool>, MethodInfo> methods = new Dictionary<Tuple<Type, string, bool>, MethodInfo>();
-        static StringBuilder log = new StringBuilder();
         static bool inFrame, quitAsked;
         static string levelAsked;
 
-        class Invocation { public MonoBehaviour owner; public string method; public double at; public float rate; }
+        class Invocation { public MonoBehaviour owner; public string method; public double at; }
 
         // ---- the harness ----
 
         public static void Reset(string persistentDataPath)
         {
             objects.Clear(); placed.Clear(); toDestroy.Clear(); coroutines.Clear(); invokes.Clear(); loads.Clear();
-            prefabCache.Clear(); keepEmpty.Clear(); held.Clear(); log.Clear(); Errors.Clear();
+            prefabCache.Clear(); keepEmpty.Clear(); held.Clear(); Errors.Clear();
             mode = Mode.Live;
             inFrame = quitAsked = HasQuit = false;
             levelAsked = null;
@@ -64,7 +61,6 @@ namespace UnityEngine
 
         public static void WriteLog(string line)
         {
-            log.AppendLine(line);
             if (LogEcho != null) LogEcho.WriteLine(line);
         }
 
@@ -89,8 +85,6 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray()) if ((object)go.transform.parentT == null) DestroyNow(go);
             objects.RemoveAll(go => go.destroyed);
         }
-
-        public static void Pause(bool paused) { ForAll("OnApplicationPause", paused); }
 
         static void ForAll(string method, object arg)
         {
@@ -308,18 +302,11 @@ namespace UnityEngine
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (!owner.gameObject.activeInHierarchy) { WriteLog("Error: coroutine not started: " + owner.name + " is inactive"); return null; }
-            Coroutine co = new Coroutine { owner = owner, root = routine };
+            Coroutine co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             coroutines.Add(co);
             Step(co);
             return co;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner, object which)
-        {
-            foreach (Coroutine co in coroutines)
-                if (ReferenceEquals(co.owner, owner) && (which == null || ReferenceEquals(which, co) || ReferenceEquals(which, co.root)))
-                    co.done = true;
         }
 
         static void Step(Coroutine co)
@@ -336,7 +323,6 @@ namespace UnityEngine
                 if (y is IEnumerator) { co.stack.Push((IEnumerator)y); continue; }
                 co.waitFor = y;
                 co.frame = Time.frameCount;
-                if (y is WaitForSeconds) co.until = Time.now + ((WaitForSeconds)y).seconds;
                 return;
             }
             coroutines.Remove(co);
@@ -351,7 +337,6 @@ namespace UnityEngine
                 bool ready;
                 if (w is WaitForEndOfFrame) ready = endOfFrame;
                 else if (endOfFrame) ready = false;
-                else if (w is WaitForSeconds) ready = Time.now >= co.until && co.frame < Time.frameCount;
                 else if (w is AsyncOperation) ready = ((AsyncOperation)w).isDone;
                 else if (w is Coroutine) ready = ((Coroutine)w).done;
                 else ready = co.frame < Time.frameCount;
@@ -359,19 +344,9 @@ namespace UnityEngine
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            invokes.Add(new Invocation { owner = owner, method = method, at = Time.now + time, rate = rate });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Exists(i => ReferenceEquals(i.owner, owner) && i.method == method);
+            invokes.Add(new Invocation { owner = owner, method = method, at = Time.now + time });
         }
 
         static void RunInvokes()
@@ -380,8 +355,7 @@ namespace UnityEngine
             {
                 if (i.owner.destroyed) { invokes.Remove(i); continue; }
                 if (i.at > Time.now || !i.owner.gameObject.activeInHierarchy) continue;
-                if (i.rate > 0) i.at += i.rate;
-                else invokes.Remove(i);
+                invokes.Remove(i);
                 Call(i.owner, i.method);
             }
         }

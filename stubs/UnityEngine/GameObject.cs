@@ -26,11 +26,6 @@ namespace UnityEngine
             Engine.Register(this);
         }
 
-        public GameObject(string name, params Type[] types) : this(name)
-        {
-            foreach (Type t in types) AddComponent(t);
-        }
-
         public Transform transform { get { return trans; } }
         public bool activeSelf { get { return activeSelfValue; } }
         public bool activeInHierarchy { get { return !destroyed && activeSelfValue && ((object)trans.parentT == null || trans.parentT.gameObject.activeInHierarchy); } }
@@ -76,13 +71,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string typeName)
-        {
-            foreach (Component c in components)
-                if (c.GetType().Name == typeName) return c;
-            return null;
-        }
-
         public T[] GetComponents<T>() { return Array.ConvertAll(GetComponents(typeof(T)), c => (T)(object)c); }
 
         public Component[] GetComponents(Type type)
@@ -98,7 +86,6 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : null;
         }
 
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return Array.ConvertAll(GetComponentsInChildren(typeof(T), includeInactive), c => (T)(object)c); }
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
@@ -118,18 +105,6 @@ namespace UnityEngine
 
         public void SendMessage(string method) { Engine.Send(this, method, null, false); }
         public void SendMessage(string method, object value) { Engine.Send(this, method, value, true); }
-        public void SendMessage(string method, object value, SendMessageOptions options) { Engine.Send(this, method, value, true); }
-        public void SendMessage(string method, SendMessageOptions options) { Engine.Send(this, method, null, false); }
-
-        public void BroadcastMessage(string method) { BroadcastMessage(method, null, false); }
-        public void BroadcastMessage(string method, object value) { BroadcastMessage(method, value, true); }
-        public void BroadcastMessage(string method, object value, SendMessageOptions options) { BroadcastMessage(method, value, true); }
-
-        void BroadcastMessage(string method, object value, bool hasValue)
-        {
-            Engine.Send(this, method, value, hasValue);
-            foreach (Transform child in trans) child.gameObject.BroadcastMessage(method, value, hasValue);
-        }
 
         // An object name, or a path "a/b/c" of names each the child of the one before it.
         public static GameObject Find(string path)
@@ -159,6 +134,4 @@ namespace UnityEngine
             return Engine.objects.FindAll(go => go.activeInHierarchy && go.tag == tag).ToArray();
         }
     }
-
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

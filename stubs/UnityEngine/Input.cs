@@ -17,7 +17,6 @@ namespace UnityEngine
 
         public static int touchCount { get { return 0; } }
         public static Touch GetTouch(int index) { return new Touch(); }
-        public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 

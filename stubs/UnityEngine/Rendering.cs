@@ -38,7 +38,7 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
-        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth;
+        public float fieldOfView = 60f, orthographicSize = 5f;
         public bool orthographic;
         public int cullingMask = -1;
 

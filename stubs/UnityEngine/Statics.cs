@@ -55,7 +55,6 @@ namespace UnityEngine
         }
 
         public static void Quit() { Engine.Quit(); }
-        public static void OpenURL(string url) { Engine.WriteLog("OpenURL " + url); }
     }
 
     public static class Screen
@@ -68,8 +67,6 @@ namespace UnityEngine
     {
         public static bool isDebugBuild { get { return false; } }
         public static void Log(object message) { Engine.WriteLog(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Log("Warning: " + message); }
-        public static void LogError(object message) { Log("Error: " + message); }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 

@@ -32,7 +32,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale { get { return (object)parentT == null ? localScl : Vector3.Scale(parentT.lossyScale, localScl); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Matrix4x4 localToWorldMatrix
@@ -56,8 +55,6 @@ namespace UnityEngine
             return Unscale(Quaternion.Inverse(localRot) * (p - localPos), localScl, Vector3.zero);
         }
 
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-
         // a / s per axis; where s is 0 the axis keeps the value of keep.
         static Vector3 Unscale(Vector3 a, Vector3 s, Vector3 keep)
         {
@@ -65,7 +62,6 @@ namespace UnityEngine
         }
 
         public Transform parent { get { return parentT; } set { SetParent(value, true); } }
-        public void SetParent(Transform p) { SetParent(p, true); }
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -102,12 +98,7 @@ namespace UnityEngine
             return t;
         }
 
-        public void Rotate(Vector3 eulers) { localRot = localRot * Quaternion.Euler(eulers); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-        public void Translate(Vector3 t) { position += TransformDirection(t); }
-
         public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
         public void LookAt(Vector3 worldPosition, Vector3 worldUp) { rotation = Quaternion.LookRotation(worldPosition - position, worldUp); }
     }
 }
