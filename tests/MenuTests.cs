@@ -185,7 +185,9 @@ public class MenuTests
         Returning();
         Harness.Run("tap Play", "wait 1", "tap Riders/actionButton", "wait 0.5");
         Assert.Equal("2/18", Text("Tricks/actionIndexLabel"));
-        Harness.Run("tap action 2", "wait 0.5");
+        Harness.Run("drag Tricks/ScrollView -210 0", "wait 0.5");
+        Assert.Equal("3/18", Text("Tricks/actionIndexLabel"));
+        Harness.Run("tap action 0", "tap action 2", "wait 0.5");
         Assert.Equal("3/18", Text("Tricks/actionIndexLabel"));
         Assert.True(GameObject.Find("actionFoot 2/on").GetComponent<UISprite>().enabled);
         Assert.False(GameObject.Find("actionFoot 1/on").GetComponent<UISprite>().enabled);
@@ -269,6 +271,12 @@ public class MenuTests
         Harness.Run("tap Boards/nextButton", "wait 1.5");
         Assert.True(tutor.isCurUpgradeTutorStepShowing(6));
         Assert.Equal(GameObject.Find("LevelMap/Chapter1").transform.parent, tutor.handTransform.parent);
+
+        // Start ends the tutorial (kept in the save) and loads the stage once the frame is over.
+        Harness.Run("tap LevelMap/Chapter1", "wait 0.5");
+        Assert.True(tutor.isCurUpgradeTutorStepShowing(7));
+        Harness.Run("tap StartGame", "wait 1", "quit");
+        Assert.Equal(8, PlayerPrefs.GetInt("UpgradeTutorStep"));
         Harness.NoErrors();
     }
 

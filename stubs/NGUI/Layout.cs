@@ -52,19 +52,42 @@ public class UIGrid : MonoBehaviour
     }
 }
 
-/// <summary>Nothing drags it here but a press held on it: isScrolling() is true while pressed.</summary>
+/// <summary>A drag moves its content (this object, as the panel's clipping is not drawn here); on
+/// release the UICenterOnChild below it centres the nearest child. isScrolling() is true while pressed.</summary>
 public class UIScrollView : MonoBehaviour
 {
     bool mPressed;
+    Vector3 mRest;   // the content's place with no scroll: the panel's centre is at its origin
+
+    void Awake()
+    {
+        mRest = transform.localPosition;
+    }
 
     void OnPress(bool pressed)
     {
         mPressed = pressed;
+        UICenterOnChild center = GetComponentInChildren<UICenterOnChild>();
+        if (!pressed && center != null)
+        {
+            center.Recenter();
+        }
+    }
+
+    void OnDrag(Vector2 delta)
+    {
+        transform.localPosition += (Vector3)delta;
     }
 
     public bool isScrolling()
     {
         return mPressed;
+    }
+
+    /// <summary>A point of the content, in the content's space, measured from the panel's centre.</summary>
+    internal Vector3 FromCentre(Vector3 world)
+    {
+        return transform.InverseTransformPoint(world) + transform.localPosition - mRest;
     }
 }
 
@@ -72,7 +95,8 @@ public class UIScrollBar : MonoBehaviour
 {
 }
 
-/// <summary>Sits on the grid of a scroll view; knows which child is centred.</summary>
+/// <summary>Sits on the grid of a scroll view (its child); knows which child is centred and moves
+/// the scroll view to it.</summary>
 public class UICenterOnChild : MonoBehaviour
 {
     public GameObject centeredObject { get; private set; }
@@ -80,6 +104,32 @@ public class UICenterOnChild : MonoBehaviour
     public void CenterOn(Transform target)
     {
         centeredObject = target.gameObject;
+        UIScrollView view = ScrollView();
+        view.transform.localPosition -= view.FromCentre(target.position);
+    }
+
+    /// <summary>Centres the active child nearest to the panel's centre.</summary>
+    public void Recenter()
+    {
+        UIScrollView view = ScrollView();
+        Transform nearest = null;
+        for (int i = 0; i < transform.childCount; ++i)
+        {
+            Transform t = transform.GetChild(i);
+            if (t.gameObject.activeSelf && (nearest == null || view.FromCentre(t.position).sqrMagnitude < view.FromCentre(nearest.position).sqrMagnitude))
+            {
+                nearest = t;
+            }
+        }
+        if (nearest != null)
+        {
+            CenterOn(nearest);
+        }
+    }
+
+    UIScrollView ScrollView()
+    {
+        return transform.parent.GetComponent<UIScrollView>();
     }
 }
 

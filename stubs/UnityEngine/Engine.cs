@@ -197,10 +197,15 @@ namespace UnityEngine
             WriteLog("Exception: " + e);
         }
 
+        // A message is handled as within a frame (the console's input too, as NGUI delivers it from
+        // Update): a level or quit asked meanwhile waits for the end of the frame.
         internal static void Send(GameObject go, string method, object value, bool hasValue)
         {
+            bool was = inFrame;
+            inFrame = true;
             foreach (Component c in go.components.ToArray())
                 if (c is MonoBehaviour && !c.destroyed) Call(c, method, value, hasValue);
+            inFrame = was;
         }
 
         // ---- objects: waking, sleeping, destroying ----
