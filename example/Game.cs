@@ -75,8 +75,7 @@ public static partial class SceneTable
     // trick icons, pause panel, the tutorials and the result panels.
     static void GameInterface(Camera mainCamera)
     {
-        GameObject root = Place("UI Root", null, typeof(UIRoot), typeof(GameCtrl), typeof(PointMananger), typeof(UIGameScreenManager));
-        root.GetComponent<UIRoot>().manualHeight = 480;
+        GameObject root = Place("UI Root", null, typeof(UIRoot), typeof(UIRootExtend), typeof(GameCtrl), typeof(PointMananger), typeof(UIGameScreenManager));
         GameCtrl gameCtrl = root.GetComponent<GameCtrl>();
         Engine.KeepEmpty(gameCtrl, "actionHelpManager");
         gameCtrl.mainCamera = mainCamera;

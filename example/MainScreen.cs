@@ -11,7 +11,7 @@ public static partial class SceneTable
         GameObject camera = Place("Main Camera", pivot.transform, typeof(Camera));
         camera.tag = "MainCamera";
 
-        GameObject root = Place("UI Root", null, typeof(UIRoot));
+        GameObject root = Place("UI Root", null, typeof(UIRoot), typeof(UIRootExtend));
         Place("Camera", root.transform, typeof(Camera), typeof(UICamera));
 
         // The black fade between the menu and the rider screen: group 0 darkens and then switches

@@ -72,7 +72,7 @@ public static partial class SceneTable
         Place("Platform", null, typeof(Platform), typeof(TestTest), typeof(Doodle.UIManagerBase));
         Place("ReadDataManager", null, typeof(ReadDataManager));
         Place("GameState", null, typeof(GameState));
-        GameObject root = Place("UI Root", null, typeof(UIRoot));
+        GameObject root = Place("UI Root", null, typeof(UIRoot), typeof(UIRootExtend));
         Place("Loading", root.transform, typeof(UILoadingScreenManager));
     }
 }

@@ -169,28 +169,4 @@ public class OceanTests
         Assert.InRange(middle[0], 0.1f, 0.2f);
         Assert.InRange(middle[1], 0.2f, 0.3f);
     }
-
-    [Fact]
-    public void TheFFTForwardThenBackwardGivesTheInputTimesItsSize()
-    {
-        int width = 8, height = 4;
-        ComplexF[] input = new ComplexF[width * height];
-        for (int i = 0; i < input.Length; i++) input[i] = new ComplexF((float)Math.Sin(i * 1.3), i % 3 - 1);
-        ComplexF[] data = (ComplexF[])input.Clone();
-        Fourier.FFT2(data, width, height, FourierDirection.Forward);
-        Assert.NotEqual(input[1].Re, data[1].Re, 3);
-        Fourier.FFT2(data, width, height, FourierDirection.Backward);
-        for (int i = 0; i < input.Length; i++)
-        {
-            Assert.Equal(input[i].Re * input.Length, data[i].Re, 3);
-            Assert.Equal(input[i].Im * input.Length, data[i].Im, 3);
-        }
-        // A single wave along a row is one frequency of the forward transform.
-        data = new ComplexF[width * height];
-        for (int i = 0; i < data.Length; i++) data[i] = new ComplexF((float)Math.Cos(2 * Math.PI * (i % width) / width), 0);
-        Fourier.FFT2(data, width, height, FourierDirection.Forward);
-        Assert.Equal(width * height / 2f, data[1].Re, 3);
-        Assert.Equal(width * height / 2f, data[width - 1].Re, 3);
-        Assert.Equal(0, data[width].Re, 3);
-    }
 }

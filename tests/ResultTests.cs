@@ -339,17 +339,16 @@ public class ResultTests
     [Fact]
     public void UIRootAndContainerFitTheScreen()
     {
-        UIRoot root = null;
+        Harness.Start();
+        Assert.Equal(480, GameObject.Find("UI Root").GetComponent<UIRoot>().manualHeight);
         UIWidget bg = null;
         Scene(() =>
         {
-            root = Put<UIRoot>("UI Root", null, typeof(UIRootExtend));
-            UIContainer fit = Put<UIContainer>("Container", root.transform);
+            UIContainer fit = Put<UIContainer>("Container", null);
             bg = Put<UISprite>("Bg", fit.transform);
             fit.list = new List<UIWidget> { bg };
         });
-        Assert.Equal(480, root.manualHeight);
-        UIWidget fitted = root.GetComponentInChildren<UIContainer>().GetComponent<UIWidget>();
+        UIWidget fitted = bg.transform.parent.GetComponent<UIWidget>();
         Assert.Equal(new[] { 800, 480, 800, 480 }, new[] { fitted.width, fitted.height, bg.width, bg.height });
     }
 
