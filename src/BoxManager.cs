@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Score boxes floating on the sea while the rider looks for the next wave: reaching one adds the
-/// mission's boxScore.
+/// mission's boxScore and counts toward the boxes' achievement.
 /// </summary>
 public class BoxManager : MonoBehaviour
 {
@@ -24,6 +24,7 @@ public class BoxManager : MonoBehaviour
             if (dis.magnitude < pickDistance)
             {
                 pointManager.addScore(GameState.Instance.getGameData().boxScore);
+                Settings.addAchieveValue(3);
                 Destroy(boxes[i]);
                 boxes.RemoveAt(i);
             }

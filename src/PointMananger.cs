@@ -6,7 +6,8 @@ using UnityEngine;
 /// it, times the rider's and board's score bonus; tasks and boxes add their own scores. Every score
 /// is doubled while the energy bar burns, fills that bar, and shows on its total label; reaching
 /// the mission's aimScore wins the run. Landing (or leaving the tube) also credits the finished
-/// tasks and lets the next trick's icon show.
+/// tasks and lets the next trick's icon show. The win, the points, the landed tricks and the tube
+/// stunts count toward their achievements.
 /// </summary>
 public class PointMananger : MonoBehaviour
 {
@@ -38,10 +39,12 @@ public class PointMananger : MonoBehaviour
             score *= 2;
         }
         totleScore += score;
+        Settings.addAchieveValue(1, score);
         flushScore();
         if (totleScore >= GameState.Instance.getGameData().aimScore && !GameState.Instance.isGameFinished())
         {
             GameState.Instance.setGameWin();
+            Settings.addAchieveValue(0);
         }
     }
 
@@ -88,6 +91,10 @@ public class PointMananger : MonoBehaviour
     /// </summary>
     public void goOutFromWaterClear(bool isActed, int actionId)
     {
+        if (isActed)
+        {
+            Settings.addAchieveValue(4);
+        }
         clearAction(isActed, actionId);
     }
 
@@ -96,6 +103,7 @@ public class PointMananger : MonoBehaviour
         if (isActed)
         {
             addScore(Mathf.RoundToInt(AttributionInfo.getCurActionInfo(actionId).score * scoreScale));
+            Settings.addAchieveValue(2);
         }
         taskManager.calcTaskFinished(isActed);
         actionShowGroup.initLock();

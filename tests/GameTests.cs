@@ -198,8 +198,11 @@ public class GameTests
     {
         Play();
         Catch();
-        while (Score < 400) Jump("press A", "release A");
+        int tricks = 0;
+        for (; Score < 400; tricks++) Jump("press A", "release A");
         Assert.True(State.isGameSucceed());
+        // The win, its points and its tricks count toward their achievements.
+        Assert.Equal(new float[] { 1, Score, tricks }, Settings.achieveValue[0..3]);
         Assert.True(State.IsGameOver());
         Harness.Run("wait 1.6");
         Assert.True(GameObject.Find("WinPanel").activeInHierarchy);
