@@ -14,7 +14,11 @@ public static partial class SceneTable
 
         // The level map: chapter buttons "Chapter1".."Chapter6" (the chapter is the name's last
         // digit), each carrying its blue or grey sign and its pop.
-        LevelSelectScreenManager map = Place("LevelMap", root, typeof(LevelSelectScreenManager)).GetComponent<LevelSelectScreenManager>();
+        // Its fades: group 0 shows it, group 1 hides it; it starts clear.
+        LevelSelectScreenManager map = Place("LevelMap", root, typeof(LevelSelectScreenManager), typeof(UIWidget)).GetComponent<LevelSelectScreenManager>();
+        map.GetComponent<UIWidget>().alpha = 0;
+        Fade(map.gameObject, 0, 0, 1, 0.3f);
+        Fade(map.gameObject, 1, 1, 0, 0.3f);
         map.levelButtons = new List<GameObject>();
         map.levelButtonSign = new List<UISprite>();
         map.levelButtonActions = new List<UITweener>();
@@ -64,11 +68,16 @@ public static partial class SceneTable
             shop.items[i] = Place("Pack" + (i + 1), shop.transform, typeof(UISprite)).transform;
             Place("count", shop.items[i], typeof(UILabel));
         }
+        shop.offers = new SpecialShopItem[3];
         for (int i = 0; i < 3; i++)
-            Place("Offer" + (i + 1), shop.transform, typeof(SpecialShopItem)).GetComponent<SpecialShopItem>().dailyBoardIndex = i;
+        {
+            shop.offers[i] = Place("Offer" + (i + 1), shop.transform, typeof(SpecialShopItem)).GetComponent<SpecialShopItem>();
+            shop.offers[i].dailyBoardIndex = i;
+        }
 
-        AchievePanelManager achieve = Place("AchievePanel", root, typeof(AchievePanelManager), typeof(TweenScale)).GetComponent<AchievePanelManager>();
-        achieve.GetComponent<TweenScale>().enabled = false;
+        // The achievements panel slides down from where it is parked.
+        AchievePanelManager achieve = Place("AchievePanel", root, typeof(AchievePanelManager)).GetComponent<AchievePanelManager>();
+        Slide(achieve.gameObject, 0, new Vector3(0, 1000, 0), Vector3.zero, 0.3f);
         achieve.achieveItem = Resources.Load<GameObject>(AchieveItemPath);
 
         UIStepRewardManager journey = Place("JourneyPanel", root, typeof(UIStepRewardManager)).GetComponent<UIStepRewardManager>();
@@ -98,7 +107,8 @@ public static partial class SceneTable
             Place("today", daily.dayItems[i], typeof(UISprite));
         }
         Place("DailyGiftWindow", root, typeof(DailyGiftWindowManger));
-        Place("HotSalePanel", root, typeof(HotSailManager));
+        // The hot sale's countdown is shown on the menu's HotSale button too.
+        Place("HotSalePanel", root, typeof(HotSailManager)).GetComponent<HotSailManager>().signLeftTimeLabel = Label("leftTimeLabel", root.Find("MainMenu/HotSale"));
     }
 
     static void MenuPrefabs()

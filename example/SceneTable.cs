@@ -72,6 +72,8 @@ public static partial class SceneTable
         Place("Platform", null, typeof(Platform), typeof(TestTest), typeof(Doodle.UIManagerBase));
         Place("ReadDataManager", null, typeof(ReadDataManager));
         Place("GameState", null, typeof(GameState));
+        // The music starts here and the first AudioManager keeps itself for the whole run.
+        Place("AudioManager", null, typeof(AudioManager));
         GameObject root = Place("UI Root", null, typeof(UIRoot));
         Place("Loading", root.transform, typeof(UILoadingScreenManager));
     }

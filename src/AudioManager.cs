@@ -51,6 +51,15 @@ public class AudioManager : MonoBehaviour
 
     void Awake()
     {
+        // The first one (placed in the loading scene) serves the whole run; the copy placed by a
+        // later loading scene goes at once.
+        if (_instance != null && _instance != this)
+        {
+            DestroyImmediate(gameObject);
+            return;
+        }
+        _instance = this;
+        DontDestroyOnLoad(gameObject);
         soundSource = gameObject.AddComponent<AudioSource>();
         bgmSource = gameObject.AddComponent<AudioSource>();
         bgmSource.clip = Resources.Load<AudioClip>("Sound/bgm");

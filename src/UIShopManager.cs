@@ -20,6 +20,11 @@ public class UIShopManager : MonoBehaviour
 	/// </summary>
 	public Transform[] items;
 
+	/// <summary>
+	/// The daily offers below the packs, each sold once for its price in gold or dollars.
+	/// </summary>
+	public SpecialShopItem[] offers;
+
 	private UITweener[] actions;
 
 	private Transform m_transform;
@@ -39,6 +44,10 @@ public class UIShopManager : MonoBehaviour
 		for (int i = 0; i < items.Length; i++)
 		{
 			UIEventListener.GetPressSmall(items[i].gameObject).onClick = ItemClick;
+		}
+		for (int i = 0; i < offers.Length; i++)
+		{
+			UIEventListener.GetPressSmall(offers[i].gameObject).onClick = OfferClick;
 		}
 
 		flushItems();
@@ -101,5 +110,26 @@ public class UIShopManager : MonoBehaviour
 	{
 		int i = System.Array.IndexOf(items, root.transform);
 		Platform.Billing(Platform.coinSkus[curIndex * PackCnt + i]);
+	}
+
+	/// <summary>
+	/// Charges the offer's price through Settings, which refuses a balance too low; then the page
+	/// of that currency's packs opens instead. A sold-out offer is not sold again.
+	/// </summary>
+	void OfferClick(GameObject root)
+	{
+		int slot = root.GetComponent<SpecialShopItem>().dailyBoardIndex;
+		DailyShop offer = AttributionInfo.dailyShop[Settings.curDailyShopIndex[slot]];
+		if (offer.giftKind == GiftKind.role ? Settings.isPlayerBought(offer.id) : offer.giftKind == GiftKind.board ? Settings.isBoardBought(offer.id) : Settings.isDailyShopBought[slot])
+		{
+			return;
+		}
+		if (!(offer.priceKind == GiftKind.gold ? Settings.addCoinCnt(-offer.price) : Settings.addDollarCnt(-offer.price)))
+		{
+			setCurIndex(offer.priceKind == GiftKind.gold ? 1 : 0);
+			return;
+		}
+		Settings.addGift(offer.giftKind, offer.id);
+		Settings.isDailyShopBought[slot] = true;
 	}
 }

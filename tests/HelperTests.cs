@@ -61,6 +61,24 @@ public class HelperTests
     }
 
     [Fact]
+    public void MusicPlaysFromTheStartWithItsSwitchOnAndOneAudioManagerServesTheRun()
+    {
+        string dir = Harness.Start();
+        AudioManager audio = AudioManager.instance;
+        Assert.Single(audio.GetComponents<AudioSource>(), s => s.isPlaying);
+        UILoadingScreenManager.loadMenuScreen();
+        Assert.Single(Object.FindObjectsOfType(typeof(AudioManager)));
+        for (int i = 0; i < 300 && Application.loadedLevelName != "MainScreen"; i++) Engine.Frame();
+        Assert.Same(audio, AudioManager.instance);
+        Assert.Single(audio.GetComponents<AudioSource>(), s => s.isPlaying);
+
+        Harness.Run("tap Settings", "tap musicButton", "quit");
+        Harness.Start(dir);
+        Assert.DoesNotContain(AudioManager.instance.GetComponents<AudioSource>(), s => s.isPlaying);
+        Harness.NoErrors();
+    }
+
+    [Fact]
     public void ASwitchedOffSoundOrMusicIsNotPlayed()
     {
         Harness.Start();

@@ -76,6 +76,7 @@ public class PanelTests
         Assert.False(Shown("StagePanel"));
         Harness.Run("key Escape", "wait 2");
         Assert.Equal(ScreenKind.BoardSelctScreen, Screen);
+        Assert.Equal(0, GameObject.Find("LevelMap").GetComponent<UIWidget>().alpha);
         Harness.Run("tap UpPanel/Back", "wait 2");
         Assert.Equal(ScreenKind.RoleSelctScreen, Screen);
         Harness.Run("tap UpPanel/Back", "wait 2");
@@ -131,12 +132,33 @@ public class PanelTests
     }
 
     [Fact]
+    public void ADailyOfferIsSoldOnceForItsPriceAndOneTooDearOpensItsCurrencysPacks()
+    {
+        Returning();
+        SpecialShopItem[] offers = Harness.Find<UIShopManager>().offers;
+        offers[0].flushDailyShop(6);    // 5,000 dollars for 40 gold
+        offers[1].flushDailyShop(0);    // the third rider for 2,000 dollars
+        offers[2].flushDailyShop(5);    // the ninth board for 7,200 dollars
+        Settings.addCoinCnt(50);
+        Harness.Run("tap Play", "wait 1", "tap Shop", "tap Offer1", "tap Offer1", "tap Offer2");
+        Assert.Equal(new[] { 5500 - 2000, 60, 1 }, new[] { Settings.getDollarCnt(), Settings.getCointCnt(), Settings.playerLevels[2] });
+        Assert.True(offers[0].soldOutSign.enabled && offers[1].soldOutSign.enabled);
+
+        Harness.Run("tap goldTab", "tap Offer3");
+        Assert.Equal(new[] { 3500, 0 }, new[] { Settings.getDollarCnt(), Settings.boardLevels[8] });
+        Assert.Equal("13,000", Text("Pack2/count"));
+        Assert.False(offers[2].soldOutSign.enabled);
+        Harness.NoErrors();
+    }
+
+    [Fact]
     public void AnAchievementShowsItsProgressAndPaysEachLevelOnce()
     {
         Returning();
         Settings.addAchieveValue(1, 2500);
         Settings.addAchieveValue(0);
-        Harness.Run("tap Play", "wait 1", "tap Achievements");
+        Harness.Run("tap Play", "wait 1", "tap Achievements", "wait 0.5");
+        Assert.True(Shown("AchievePanel"));
         Assert.Equal("Score 5000 points in total", Text("Item1/instruction"));
         Assert.Equal("50%", Text("Item1/processLabel"));
         Assert.Equal("100%", Text("Item0/processLabel"));
@@ -214,7 +236,7 @@ public class PanelTests
         Harness.Run("wait 3");
         int left = Settings.hoteSailLeftTime;
         Assert.InRange(left, 172796, 172798);
-        Assert.Equal("47:59:" + (left % 60).ToString("00"), Text("HotSalePanel/leftTimeLabel"));
+        Assert.Equal("47:59:" + (left % 60).ToString("00"), Text("HotSale/leftTimeLabel"));
         Harness.Run("quit");
         Harness.Start(dir);
         Assert.InRange(Settings.hoteSailLeftTime, left - 2, left);
