@@ -118,9 +118,9 @@ public class UIShopManager : MonoBehaviour
 	/// </summary>
 	void OfferClick(GameObject root)
 	{
-		int slot = root.GetComponent<SpecialShopItem>().dailyBoardIndex;
-		DailyShop offer = AttributionInfo.dailyShop[Settings.curDailyShopIndex[slot]];
-		if (offer.giftKind == GiftKind.role ? Settings.isPlayerBought(offer.id) : offer.giftKind == GiftKind.board ? Settings.isBoardBought(offer.id) : Settings.isDailyShopBought[slot])
+		SpecialShopItem item = root.GetComponent<SpecialShopItem>();
+		DailyShop offer = AttributionInfo.dailyShop[Settings.curDailyShopIndex[item.dailyBoardIndex]];
+		if (item.soldOutSign.enabled)
 		{
 			return;
 		}
@@ -130,6 +130,6 @@ public class UIShopManager : MonoBehaviour
 			return;
 		}
 		Settings.addGift(offer.giftKind, offer.id);
-		Settings.isDailyShopBought[slot] = true;
+		Settings.isDailyShopBought[item.dailyBoardIndex] = true;
 	}
 }
