@@ -149,11 +149,15 @@ public static partial class SceneTable
         energy.totleScore = Label("Score", game);
     }
 
-    // The task bar: three tasks, each an A/B combination to do in the air (or in the tube).
+    // The task bar: three tasks, each an A/B combination to do in the air (or in the tube). Its hint
+    // (tutorial step 13) lifts every widget of the bar above the hint's background, 30 at most
+    // (TutorManager): a task's line is its background and its shine, and the hint's own sprite lies
+    // beside the bar.
     static void Tasks(Transform game)
     {
         GameObject bar = Place("Tasks", game, typeof(TaskManager));
         TaskManager tasks = bar.GetComponent<TaskManager>();
+        tasks.TutorSprite = Place("TaskTutor", game, typeof(UISprite)).GetComponent<UISprite>();
         tasks.taskItems = new TaskItemManager[3];
         for (int i = 0; i < 3; i++)
         {
@@ -181,8 +185,9 @@ public static partial class SceneTable
             task.taskStr_Water.text = "DO SHUNTS IN THE WATER";
             task.taskScore = Label("Score", item.transform);
             Fade(task.taskScore.gameObject, 0, 1, 0, 1f);
-            task.shineLine = Place("Shine", item.transform, typeof(UISprite)).transform;
-            Fade(task.shineLine.gameObject, 0, 1, 0, 0.5f);
+            task.taskBgSign = Place("Line", item.transform, typeof(UISprite)).GetComponent<UISprite>();
+            task.shineLine = task.taskBgSign.transform;
+            Fade(task.shineLine.gameObject, 0, 0, 1, 0.5f);
         }
     }
 

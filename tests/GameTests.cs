@@ -294,6 +294,22 @@ public class GameTests
     static bool Showing(int step) { return TutorManager.Instance.isCurTutorStepShowing(step); }
 
     [Fact]
+    public void TheTaskBarsHintShowsAsTheTasksComeAndATapClosesAndKeepsIt()
+    {
+        Play(0, 12);
+        Catch();
+        Until(() => Showing(13), 3);
+        Assert.Equal("Get more scores by making the stunts in the taskbar", TutorManager.Instance.discribeLabel.text);
+        Assert.Equal(0, Time.timeScale);
+        Harness.Run("wait 0.6", "tap TutorManager");
+        Assert.False(TutorManager.Instance.IsShowingTutor());
+        Assert.Equal(1, Time.timeScale);
+        Engine.Quit();
+        Assert.Equal(14, PlayerPrefs.GetInt("TutorStep"));
+        Harness.NoErrors();
+    }
+
+    [Fact]
     public void ATrickGoesOnOnlyAlongOwnedStepsAndPressesOffItsBarAreRefused()
     {
         Play();
