@@ -118,16 +118,16 @@ public class GameControlInput : MonoBehaviour
     }
 
     /// <summary>
-    /// In the tube: while playing, on the lower face (UnderWaterMinX..MaxX) where the wave's head
-    /// has not yet reached full height (z below minZPos). Pressing down takes the rider there;
-    /// pushing forward takes him out along z.
+    /// In the tube: while playing, on the lower face (UnderWaterMinX..MaxX) under the head's lip
+    /// (z between the head, outLineZ, and minZPos). Pressing down takes the rider there; pushing
+    /// forward takes him out along z.
     /// </summary>
     public bool IsUnderWater
     {
         get
         {
             Vector3 pos = playerCtrl.PlayerPos;
-            return GameState.Instance.isGaming() && pos.z < oceanWave.minZPos &&
+            return GameState.Instance.isGaming() && pos.z > oceanWave.outLineZ && pos.z < oceanWave.minZPos &&
                 pos.x >= oceanWave.UnderWaterMinX && pos.x <= oceanWave.UnderWaterMaxX;
         }
     }

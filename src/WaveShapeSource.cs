@@ -5,8 +5,9 @@ using System.Collections.Generic;
 /// Builds the big wave on OceanWave's vertex grid, animates it and answers the rider's questions
 /// about it. The crest runs along z at local x = 0: behind it a parabola falls to the sea, in front
 /// of it the face falls to the sea by the profile a subclass gives. Every row carries that profile
-/// times the row's crest height: the stand-up progress times a ramp that rises from the wave's
-/// head (low z). Every query reads the vertices, so it agrees with the mesh OceanWave draws.
+/// times the crest height (the stand-up progress times xHeight). The head is the wave's low-z end;
+/// the lip it throws overhangs the face from there up to minZPos: under it lies the tube. Every
+/// query reads the vertices, so it agrees with the mesh OceanWave draws.
 /// </summary>
 public abstract class WaveShapeSource
 {
@@ -16,10 +17,8 @@ public abstract class WaveShapeSource
     // comes 35 nearer in the 1.5 s before PlayerController's slow motion can start).
     private const float BackWidth = 15.0f;
     private const float FaceWidth = 90.0f;
-    // When the head flow ends the head stands at OceanWave.curWaveFlowHeadPosZ (85); from the head
-    // the crest rises to its full height over HeadRampLength.
+    // When the head flow ends the lip overhangs the face up to OceanWave.curWaveFlowHeadPosZ (85).
     private const float HeadFlowPosZ = 85.0f;
-    private const float HeadRampLength = 20.0f;
 
     public float xHeight = 15.0f;
     /// <summary>
@@ -44,7 +43,8 @@ public abstract class WaveShapeSource
     public float UnderWaterMinX;
     public float UnderWaterMaxX;
     public float minXPos;
-    // Local z: the head (where the crest comes out of the sea) and where the crest reaches full height.
+    // Local z: the head (the wave's end, 0) and how far its lip overhangs the face; the tube lies
+    // between them.
     public float outLineZ;
     public float minZPos;
     // Local x: the back and front feet, where the wave leaves the sea level.
@@ -154,8 +154,8 @@ public abstract class WaveShapeSource
     }
 
     /// <summary>
-    /// Moves the head from z = 0 (process 0) to HeadFlowPosZ (1), where its water falls: the
-    /// wave-down foam plays once.
+    /// Throws the head's lip over the face from z = 0 (process 0) to HeadFlowPosZ (1), where its
+    /// water falls: the wave-down foam plays once.
     /// </summary>
     public void updateWaveHeadFlow(float process)
     {
@@ -186,15 +186,10 @@ public abstract class WaveShapeSource
 
     private void updateVertices()
     {
-        outLineZ = headFlowProcess * HeadFlowPosZ;
-        minZPos = outLineZ + HeadRampLength;
-        for (int z = 0; z < g_height; z++)
+        minZPos = headFlowProcess * HeadFlowPosZ;
+        for (int i = 0; i < vertices.Length; i++)
         {
-            float rowHeight = standUpProcess * xHeight * Mathf.Clamp01((z * cellSize.z - outLineZ) / HeadRampLength);
-            for (int x = 0; x < g_width; x++)
-            {
-                vertices[z * g_width + x].y = rowHeight * columnHeight[x];
-            }
+            vertices[i].y = standUpProcess * xHeight * columnHeight[i % g_width];
         }
     }
 

@@ -309,6 +309,32 @@ public class GameTests
         Harness.NoErrors();
     }
 
+    // From mission 13 the tutorial takes the rider down into the tube (under the head's lip), through
+    // its stunt (A then A) and out again; he rides on.
+    [Fact]
+    public void TheRiderRidesDownIntoTheTubeMakesItsStuntAndComesOutToRideOn()
+    {
+        Play(12, 14);
+        Catch();
+        Until(() => Showing(14), 3);
+        Harness.Run("press Wheel", "drag Wheel -60 0");
+        Until(() => Showing(15), 5);
+        Assert.True(Harness.Find<GameControlInput>().IsUnderWater);
+        Assert.Equal("Press A to make a stunt in the wave", TutorManager.Instance.discribeLabel.text);
+        Harness.Run("press A", "release A");
+        Until(() => Showing(16), 1);
+        Harness.Run("press A", "release A");
+        Until(() => Showing(17), 1);
+        Harness.Run("release Wheel", "press Wheel", "drag Wheel 60 0");
+        Until(() => !Harness.Find<GameControlInput>().IsUnderWater, 3);
+        Assert.Equal(18, Settings.curTutorStep);
+        Assert.Equal(150, Score);
+        float z = Player.PlayerPos.z;
+        Harness.Run("wait 0.5");
+        Assert.True(Player.PlayerPos.z > z + 5);
+        Harness.NoErrors();
+    }
+
     [Fact]
     public void ATrickGoesOnOnlyAlongOwnedStepsAndPressesOffItsBarAreRefused()
     {
