@@ -332,6 +332,7 @@ public class GameTests
         Until(() => !Harness.Find<GameControlInput>().IsUnderWater, 3);
         Assert.Equal(18, Settings.curTutorStep);
         Assert.Equal(150, Score);
+        Assert.Equal(1, Settings.achieveValue[4]);   // the tube stunts' achievement
         float z = Player.PlayerPos.z;
         Harness.Run("wait 0.5");
         Assert.True(Player.PlayerPos.z > z + 5);
