@@ -76,8 +76,7 @@ public class ABCtrlUtil
         str.Length = 0;
         curUseList.Clear();
         curState = GameState.IN_SKY;
-        // skyEnd is set from all.Count in the constructor, while all is still empty, so it stays 0
-        // unless set again.
+        skyEnd = all.Count;
         for (int i = skyStart; i < skyEnd; i++)
         {
             curUseList.Add(i);
@@ -368,6 +367,7 @@ public class ABCtrlUtil
         }
         else if (state == GameState.IN_SKY)
         {
+            skyEnd = all.Count;
             for (int i = skyStart; i < skyEnd; i++)
             {
                 curUseList.Add(i);

@@ -96,6 +96,7 @@ public class EnergyManager : MonoBehaviour
             {
                 curScore = 0;
                 isDownScrolling = false;
+                isChangedScore = true;
                 removeFireEffect();
                 removeFire();
             }
@@ -159,9 +160,9 @@ public class EnergyManager : MonoBehaviour
             fullSign.enabled = false;
         }
 
-        // Stops the per-frame refresh once the fill has caught up with the target within
-        // ZMyth.Eps.
-        if (processBar.fillAmount + ZMyth.Eps >= process)
+        // Stops the per-frame refresh once the fill has caught up with the target, up or down,
+        // within ZMyth.Eps.
+        if (Mathf.Abs(processBar.fillAmount - process) <= ZMyth.Eps)
         {
             isChangedScore = false;
         }

@@ -508,7 +508,7 @@ public class GameCtrl : MonoBehaviour {
 
 	public bool IsPressing {
 		get {
-			return actionIsPress;
+			return isPressPos;
 		}
 	}
 

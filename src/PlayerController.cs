@@ -664,7 +664,7 @@ public class PlayerController : MonoBehaviour
 
         if (GameState.Instance.isGameStarting())
         {
-            if (oceanWave.OceanPostion.x > tmpPos.x)
+            if (oceanWave.OceanPostion.x > playerPos.localPosition.x)
             {
                 PlayerVectory.x = Mathf.Min(0, PlayerVectory.x);
             }

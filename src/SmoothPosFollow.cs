@@ -154,8 +154,7 @@ public class SmoothPosFollow : MonoBehaviour
             }
             else
             {
-                if (curStartProcess < startProcessDeltaTime && Time.timeScale > ZMyth.Eps)
-                    curStartProcess += Time.deltaTime / Time.timeScale;
+                curStartProcess = 0;
             }
         }
 
@@ -170,15 +169,14 @@ public class SmoothPosFollow : MonoBehaviour
     {
         // Fail blend rises to full while failed, and runs back down once setFailCameraFinished has
         // been called.
-        if (GameState.Instance.isGameFailed() && curFailProcess < 1f && !isFaildActionFinished)
+        if (GameState.Instance.isGameFailed() && curFailProcess < 1f && !isFaildActionFinished && Time.timeScale > ZMyth.Eps)
         {
-            // Unlike the start blend, this has no timeScale guard, so a zero timeScale divides by
-            // zero here.
+            // Like the start blend, it stands still while paused (no division by a zero timeScale).
             curFailProcess += Time.deltaTime / Time.timeScale;
             failProcess = Mathf.Clamp01(curFailProcess / failProcessDeltaTime);
         }
 
-        if (curFailProcess > 0 && isFaildActionFinished)
+        if (curFailProcess > 0 && isFaildActionFinished && Time.timeScale > ZMyth.Eps)
         {
             curFailProcess -= Time.deltaTime / Time.timeScale;
             failProcess = Mathf.Clamp01(curFailProcess / failProcessDeltaTime);

@@ -334,7 +334,7 @@ public class TutorManager : MonoBehaviour
         
         discribeTransform.parent = parent;
         discribeTransform.localPosition = pos;
-        addShowDiscribeTutor(str);
+        addShowDiscribeTutor(str, pos);
 
     }
     ///save current tutorial
@@ -371,6 +371,7 @@ public class TutorManager : MonoBehaviour
         if (button != null)
         {
             buttonChilds = button.GetComponentsInChildren<UIWidget>();
+            childDepth = new int[buttonChilds.Length];
             for (int i = 0, imax = buttonChilds.Length; i < imax; i++)
             {
                 childDepth[i] = buttonChilds[i].depth;

@@ -289,7 +289,7 @@ public class TutorManager_root2 : MonoBehaviour
 		isShowing = true;
 		discribeTransform.parent = parent;
 		discribeTransform.localPosition = pos;
-		addShowDiscribeTutor(str);
+		addShowDiscribeTutor(str, pos);
 		
 	}
 	////save current tutorial
@@ -325,6 +325,7 @@ public class TutorManager_root2 : MonoBehaviour
 		if (button != null)
 		{
 			buttonChilds = button.GetComponentsInChildren<UIWidget>();
+			childDepth = new int[buttonChilds.Length];
 			for (int i = 0, imax = buttonChilds.Length; i < imax; i++)
 			{
 				childDepth[i] = buttonChilds[i].depth;

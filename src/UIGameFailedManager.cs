@@ -61,8 +61,7 @@ public class UIGameFailedManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// updateScroll always returns true, so winAction is restarted only on the first frame and
-		// then stays enabled.
+		// winAction runs while the rewards count up and is stopped once they are done.
 		bool isScrolling = updateScroll();	
 		if(!isScrolling){
 			this.winAction.enabled = false;
@@ -108,7 +107,7 @@ public class UIGameFailedManager : MonoBehaviour {
 			addAd_rate_ActionShow();
 		}
 		
-		return true;
+		return isScrolling;
 	}
 	
 	bool preState;

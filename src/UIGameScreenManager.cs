@@ -305,7 +305,7 @@ public class UIGameScreenManager : MonoBehaviour {
             // 当执行完操作之后，就把状态设置成模糊。
             Settings.isBlueState = true;
         }
-        curBlurTime += RealTime.deltaTime;
+        curBlurTime = Mathf.Min(curBlurTime + RealTime.deltaTime, blurDeltaTime);
         float fspeed = (curBlurTime / blurDeltaTime) * 3.5f;
         blurGameCamera.blurSize = fspeed;
         blurUICamera.blurSize = fspeed;

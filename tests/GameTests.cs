@@ -164,6 +164,9 @@ public class GameTests
         Assert.True(energy.IsDoubleScore());
         Until(() => !energy.IsDoubleScore(), 10);
         Assert.Equal(0, energy.getEnergyProcess());
+        // The bar shown again runs down to the empty energy.
+        Harness.Run("wait 5");
+        Assert.InRange(energy.processBar.fillAmount, 0, 0.5f);
         Assert.Equal(100, Jump("press A", "release A"));
         Harness.NoErrors();
     }
@@ -179,10 +182,13 @@ public class GameTests
         Harness.Run("release Wheel", "press Wheel", "drag Wheel 0 60");
         Until(() => State.isGameFailed(), 3);
         Harness.Run("release Wheel");
+        // A pause during the fall holds the camera's blend; it goes on after Resume.
+        Harness.Run("tap Pause", "wait 0.5", "tap Resume");
         // The wave rolls over him and on; once the camera is back, it is sent back 250 away.
         Until(() => State.isGameFinding(), 10);
         Until(() => Player.PlayerPos.x - Wave.OceanPostion.x > 0, 5);
         Assert.InRange(Player.PlayerPos.x - Wave.OceanPostion.x, 240, 250);
+        Assert.False(float.IsNaN(Camera.main.transform.position.y));
         Assert.Equal(270, Heading, 1);
 
         // Paddling up to it again; on it, the rider turns down it.
