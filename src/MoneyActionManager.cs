@@ -206,12 +206,12 @@ public class MoneyActionManager : MonoBehaviour
 
     void BeginJumAction()
     {
+        // The label's own pivot is saved for FinishJumpAction to restore, with or without a pulse;
+        // a count-up still running saved it already, and its pulse may have centred the label.
+        if (!isStartCoinJump) prePivot = moneyLabel.pivot;
         isStartCoinJump = true;
-        // The pivot is changed only when a pulse runs; FinishJumpAction still restores prePivot,
-        // which then holds its last saved value.
         if (!isCoinJumpScaleAction) return;
 
-        prePivot = moneyLabel.pivot;
         moneyLabel.pivot = UIWidget.Pivot.Center;
 
         for (int i = 0; i < actions.Length; ++i)

@@ -262,6 +262,31 @@ public class ResultTests
     }
 
     [Fact]
+    public void TheCounterGetsItsOwnPivotBackAfterASpendAndAfterTwoQuickGains()
+    {
+        UILabel counter = null;
+        Scene(() => counter = Put<UILabel>("CoinLabel", SceneTable.Place("UI Root", null, typeof(UIRoot)).transform, typeof(TweenScale)));
+        Engine.Frame();
+        MoneyActionManager money = new MoneyActionManager(counter);
+        // A spend first: it counts down with no pulse.
+        money.addCoin(-20);
+        Frames(30, money.update);
+        Assert.Equal("30", counter.text);
+        Assert.Equal(UIWidget.Pivot.Center, counter.pivot);
+
+        // A second gain 0.2 s into the first one's pulse, on a label pinned top left.
+        counter.pivot = UIWidget.Pivot.TopLeft;
+        money.addCoin(10);
+        Frames(6, money.update);
+        Assert.Equal(UIWidget.Pivot.Center, counter.pivot);
+        money.addCoin(10);
+        Frames(30, money.update);
+        Assert.Equal("50", counter.text);
+        Assert.Equal(UIWidget.Pivot.TopLeft, counter.pivot);
+        Harness.NoErrors();
+    }
+
+    [Fact]
     public void LinesFillOneAfterAnother()
     {
         LineActionManager manager = null;
