@@ -487,6 +487,7 @@ public class Settings { //存储的文件
 		// The UsingPlayerIndex key is written only by SaveData, so its presence marks a returning
 		// player.
 		if(PlayerPrefs.HasKey(UsingPlayerIndex)){
+			playerName = PlayerPrefs.GetString(PlayerName);
 			cointCnt = PlayerPrefs.GetInt(CointCnt);
 			dollarCnt = PlayerPrefs.GetInt(DollarCnt);
 			// Seconds since the last save, set to 0 if the clock is behind the saved time. With

@@ -28,12 +28,14 @@ public class StartTests
         Assert.True(Settings.isReadedData);
         Assert.Equal(30, AttributionInfo.normalModelData.Count);
         Assert.True(Settings.isFirstLogIn);
+        string name = Settings.playerName;
         Settings.addDollarCnt(25);
         Harness.Run("wait 1", "quit");
         Harness.NoErrors();
 
         Harness.Start(dir);
         Assert.False(Settings.isFirstLogIn);
+        Assert.Equal(name, Settings.playerName);
         Harness.Run("wait 1");
         Assert.Equal(Settings.getDollarCnt().ToString(), GameObject.Find("UpPanel/dollarLabel").GetComponent<UILabel>().text);
         Assert.Equal(525, Settings.getDollarCnt());
