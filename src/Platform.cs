@@ -502,6 +502,8 @@ public class Platform : MonoBehaviour
         tex.Apply();
         // Encode texture into PNG
         var screenshot = tex.EncodeToPNG();
+        // Release the texture; only the PNG bytes are used from here
+        Destroy(tex);
         // Create a file name
 
         string imagePath = Application.persistentDataPath + "/" + DateTime.Now.ToFileTime().ToString() +".png";

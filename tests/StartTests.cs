@@ -43,6 +43,20 @@ public class StartTests
     }
 
     [Fact]
+    public void AScreenshotIsWrittenToAFileAndItsTextureReleased()
+    {
+        Harness.Start();
+        Platform platform = Harness.Find<Platform>();
+        string path = null;
+        platform.StartCoroutine(platform.TakeScreenshot(null, p => path = p));
+        Engine.Frames(2);
+        Assert.True(System.IO.File.Exists(path));
+        Assert.Single(Engine.Textures);
+        Assert.True(Engine.Textures[0] == null);
+        Harness.NoErrors();
+    }
+
+    [Fact]
     public void TodaysBonusIsPaidOnceAndNotAgainTheSameDay()
     {
         string dir = Harness.Start();

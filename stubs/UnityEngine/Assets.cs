@@ -56,7 +56,7 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { Engine.Textures.Add(this); }
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
         public byte[] EncodeToPNG() { return new byte[0]; }

@@ -22,6 +22,7 @@ namespace UnityEngine
         public static List<Exception> Errors = new List<Exception>();
         public static TextWriter LogEcho;                    // also gets every log line when set
         public static TextWriter Out = Console.Out;          // where the console's answers go
+        public static List<Texture2D> Textures = new List<Texture2D>();   // every one made, so a test sees it released
 
         enum Mode { Live, Placing, Asset }
         static Mode mode = Mode.Live;
@@ -45,7 +46,7 @@ namespace UnityEngine
         public static void Reset(string persistentDataPath)
         {
             objects.Clear(); placed.Clear(); toDestroy.Clear(); coroutines.Clear(); invokes.Clear(); loads.Clear();
-            prefabCache.Clear(); keepEmpty.Clear(); held.Clear(); Errors.Clear();
+            prefabCache.Clear(); keepEmpty.Clear(); held.Clear(); Errors.Clear(); Textures.Clear();
             mode = Mode.Live;
             inFrame = quitAsked = HasQuit = false;
             levelAsked = null;
