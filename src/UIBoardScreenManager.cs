@@ -622,6 +622,7 @@ public class UIBoardScreenManager : MonoBehaviour
         else
         {
             setNextButton();
+            isEquiped = isNextButton;
             nextButtonAction.ResetToBeginning();
             nextButtonAction.enabled = true;
             equipedSign.enabled = true;

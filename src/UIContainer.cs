@@ -34,7 +34,7 @@ public class UIContainer : MonoBehaviour {
 
         // The width follows the screen's aspect ratio. For 1920x1080 at height 480, this gives
         // 853.
-        int width = Mathf.RoundToInt(height * Screen.width / Screen.height);
+        int width = Mathf.RoundToInt(Convert.ToSingle(height) * Screen.width / Screen.height);
         widget.width = width;
         widget.height = height;
 

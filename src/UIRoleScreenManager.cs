@@ -414,6 +414,7 @@ public class UIRoleScreenManager : MonoBehaviour {
             equipSign.enabled = true;
 
             setNextButton();
+            isEquiped = isNextButton;
             nextButtonAction.ResetToBeginning();
             nextButtonAction.enabled = true;
         }
