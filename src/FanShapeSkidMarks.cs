@@ -236,10 +236,12 @@ public class FanShapeSkidMarks : MonoBehaviour {
                     float curOutOffDis = getCurFanLenth(Time.time - cur.time);
                     float leftDis = curOutOffDis * cur.heightScale;
                     float lastLeftDis = getCurFanLenth(Time.time - lastCur.time) * lastCur.heightScale;
-                    // The current distance and time are stored so that updateSkidVertice can
-                    // continue from them with a free fall.
+                    // The distances and time of both ends are stored so that updateSkidVertice
+                    // can continue from them with a free fall.
                     skidmarks[curMarkIndex].distance = curOutOffDis;
                     skidmarks[curMarkIndex].curDropTime = Time.time;
+                    lastCur.distance = getCurFanLenth(Time.time - lastCur.time);
+                    lastCur.curDropTime = Time.time;
 
                     float curMaxLeftDis = FanC * cur.heightScale;
 
@@ -287,7 +289,7 @@ public class FanShapeSkidMarks : MonoBehaviour {
                         // edgeLines adds up the length of the outer edge along the chain. Divided
                         // by disDamp, it becomes the V coordinate, so the texture tiles by
                         // distance.
-                        edgeLines += ZMyth.huffDis(getLeftVertice(cur, curMaxLeftDis, curLeftScale, 1) - getLeftVertice(cur, lastMaxLeftDis, curLeftScale, 1) + lastCurLeet - curLeet);
+                        edgeLines += ZMyth.huffDis(getLeftVertice(lastCur, lastMaxLeftDis, curLeftScale, 1) - getLeftVertice(cur, curMaxLeftDis, curLeftScale, 1) + lastCurLeet - curLeet);
                     } else {
                         vertices[VertexCreate * 4] = lastCur.pos + lastCurLeet;
                         vertices[VertexCreate * 4 + 1] = getRightVertice(lastCur, lastLeftDis, curRightScale, 1) + lastCurLeet;
@@ -365,8 +367,9 @@ public class FanShapeSkidMarks : MonoBehaviour {
             }
         }
 
-        // Whole arrays are sent to the mesh every time, so every quad beyond VertexCreate keeps
-        // whatever data it held before.
+        // Whole arrays are sent to the mesh every time; the quads beyond VertexCreate still hold an
+        // earlier pass's data, so their triangles are cleared.
+        Array.Clear(triangles, VertexCreate * 6, triangles.Length - VertexCreate * 6);
         mesh.vertices = vertices;
         mesh.normals = normals;
         mesh.tangents = tangents;
@@ -378,6 +381,7 @@ public class FanShapeSkidMarks : MonoBehaviour {
 
     private void updateSkidVertice() {
         int VerDex = 0;
+        bool isFirstCreate = true;
         for (int i = Mathf.Max(0, numMarks - maxMarks); i < numMarks; i++) {
             int curIndex = i % maxMarks;
             if (skidmarks[curIndex].lastIndex != -1 && skidmarks[curIndex].lastIndex > numMarks - maxMarks) {
@@ -391,16 +395,17 @@ public class FanShapeSkidMarks : MonoBehaviour {
                     //            leftLerpScale在时间上进行更定比例偏差
                     float tmp_leftLerpScale = Mathf.Clamp01((Time.time - cur.time) / maxLifeTime);
                     float tmp_currPosOffsetDis = tmp_leftLerpScale * curOffsetDis;
-                    Vector3 tmp_curOffset = tmp_currPosOffsetDis * cur.outDir;
-                    // When nothing has been drawn yet this frame, the seed is the full offset.
-                    // This differs from the age-scaled seed used in updateAddedSkid.
-                    if (VerDex == 0) {
-                        preOffsetDis = curOffsetDis * cur.outDir;
+                    Vector3 tmp_curOffset = (tmp_currPosOffsetDis + 3.0f * Mathf.Clamp01(tmp_leftLerpScale * 5)) * cur.outDir;
+                    // The push and the seed are those of updateAddedSkid, so the spray does not
+                    // jump between a rebuild and the frames that only move it.
+                    if (isFirstCreate || lastCur.lastIndex == -1) {
+                        preOffsetDis = tmp_curOffset;
+                        isFirstCreate = false;
                     }
                     // This continues the free fall from the distance stored at the last rebuild.
-                    // The previous side also uses cur.distance here.
+                    // The previous side falls from its own stored distance.
                     float leftDis = getCurFanLenth(Time.time - cur.curDropTime, cur.distance) * cur.heightScale;
-                    float lastLeftDis = getCurFanLenth(Time.time - lastCur.curDropTime, cur.distance) * lastCur.heightScale;
+                    float lastLeftDis = getCurFanLenth(Time.time - lastCur.curDropTime, lastCur.distance) * lastCur.heightScale;
 
 
                     //                    车轮朝向前运动速度

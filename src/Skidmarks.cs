@@ -390,6 +390,9 @@ public class Skidmarks : MonoBehaviour
 				vp++;
 			}
 		}
+		// Quads past this pass's last one may still hold an earlier, longer pass's indices; they are
+		// cleared so only this pass's quads are drawn.
+		System.Array.Clear(triangles, vp*6, triangles.Length-vp*6);
 		 
 		mesh.normals = normals;
 		mesh.tangents = tangents;

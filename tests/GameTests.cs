@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -190,6 +191,65 @@ public class GameTests
         Until(() => State.isGameStarting(), 20);
         Harness.Run("release Wheel", "press Wheel", "drag Wheel 0 -60");
         Until(() => State.isGaming(), 5);
+        Harness.NoErrors();
+    }
+
+    // The wake's three strips and the two fans of spray, watched every frame through a zig-zag along
+    // the wave and a jump: no quad is left drawn where an earlier, longer pass put it (every drawn
+    // triangle moves on with the water), and the spray's points along the rider's line move on
+    // smoothly whether or not a section was added that frame (in the first 4 s, before a fan's 128
+    // sections come round and its quads change places).
+    [Fact]
+    public void TheWakeAndTheSprayDrawOnlyWhatTheyHoldAndTheSprayMovesOnSmoothly()
+    {
+        Play();
+        Catch();
+        SurfTrailRender trail = Player.GetComponent<SurfTrailRender>();
+        Component[] parts = { trail.skid[0], trail.skid[1], trail.skid[2], trail.fanSkidLeft, trail.fanSkidRight };
+        Vector3[][] last = new Vector3[5][], before = new Vector3[5][];
+        float start = Time.time;
+        Action<string> step = line =>
+        {
+            if (line == null) Engine.Frame(); else Harness.Run(line);
+            for (int k = 0; k < parts.Length; k++)
+            {
+                Mesh mesh = parts[k].GetComponent<MeshFilter>().mesh;
+                Vector3[] v = mesh.vertices;
+                int[] t = mesh.triangles;
+                for (int i = 0; last[k] != null && i < t.Length; i += 3)
+                {
+                    Vector3 a = v[t[i]], b = v[t[i + 1]], c = v[t[i + 2]];
+                    Assert.False(Vector3.Cross(b - a, c - a).sqrMagnitude > 1e-8f && a == last[k][t[i]] && b == last[k][t[i + 1]] && c == last[k][t[i + 2]],
+                        parts[k].name + " left quad " + t[i] / 4 + " behind at " + Time.time);
+                }
+                for (int q = 0; k >= 3 && before[k] != null && Time.time < start + 4 && q < v.Length / 4; q++)
+                    if (new[] { v, last[k], before[k] }.All(p => p[4 * q] != p[4 * q + 1] && p[4 * q + 2] != p[4 * q + 3]))
+                        foreach (int i in k == 3 ? new[] { 4 * q + 1, 4 * q + 3 } : new[] { 4 * q, 4 * q + 2 })
+                        {
+                            Vector3 bend = v[i] - 2 * last[k][i] + before[k][i];
+                            Assert.True(new Vector2(bend.x, bend.z).magnitude < 1, parts[k].name + " point " + i + " jumps at " + Time.time);
+                        }
+                before[k] = last[k];
+                last[k] = v;
+            }
+        };
+        step("press Wheel");
+        step("drag Wheel 60 -60");
+        for (int turn = 0; turn < 24; turn++)
+        {
+            step("drag Wheel 0 " + (turn % 2 == 0 ? 120 : -120));
+            for (int f = 0; f < 29; f++) step(null);
+        }
+        Assert.True(State.isGaming());
+        step("release Wheel");
+        step("press Wheel");
+        step("drag Wheel 60 60");
+        for (int f = 0; f < 450 && Player.IsOnGround; f++) step(null);
+        Assert.False(Player.IsOnGround);
+        step("release Wheel");
+        for (int f = 0; f < 150 && !Player.IsOnGround; f++) step(null);
+        for (int f = 0; f < 30; f++) step(null);
+        Assert.True(Player.IsOnGround);
         Harness.NoErrors();
     }
 
