@@ -31,7 +31,7 @@ public class MyWholeOcean : MonoBehaviour
     void Start()
     {
         material = GetComponent<Renderer>().sharedMaterial;
-        sunLight = sun.GetComponent<Light>();
+        if (sun != null) sunLight = sun.GetComponent<Light>();
         UpdateWaterColor();
         initWave();
     }
@@ -330,20 +330,21 @@ public class MyWholeOcean : MonoBehaviour
     {
         int k = width + 1;
         int m = 0;
+        int[] triangles = tMesh.triangles;
         for (int z = offset; z < height + offset; z++)
         {
             int x1 = z % height;
             for (int x = 0; x < width; x++)
             {
-                tMesh.triangles[m++] = x1 * k + x;
-                tMesh.triangles[m++] = (x1 + 1) * k + x;
-                tMesh.triangles[m++] = x1 * k + x + 1;
-                tMesh.triangles[m++] = (x1 + 1) * k + x;
-                tMesh.triangles[m++] = (x1 + 1) * k + x + 1;
-                tMesh.triangles[m++] = x1 * k + x + 1;
+                triangles[m++] = x1 * k + x;
+                triangles[m++] = (x1 + 1) * k + x;
+                triangles[m++] = x1 * k + x + 1;
+                triangles[m++] = (x1 + 1) * k + x;
+                triangles[m++] = (x1 + 1) * k + x + 1;
+                triangles[m++] = x1 * k + x + 1;
             }
         }
-
+        tMesh.triangles = triangles;
     }
     void SetupOffscreenRendering()
     {
@@ -628,7 +629,7 @@ public class MyWholeOcean : MonoBehaviour
                 }
             }
         }
-        if (frame == fr4 || !spreadAlongFrames)
+        if ((frame == fr4 || !spreadAlongFrames) && vertices != null)
         {
             if (followMainCamera && player != null)
             {
@@ -706,7 +707,8 @@ public class MyWholeOcean : MonoBehaviour
                     }
                 }
             }
-            tangents[gwgh] = Vector4.Normalize(vertices[gwgh] + new Vector3(size.x, 0f, 0f) - vertices[1]);
+            Vector3 lastTangent = Vector3.Normalize(vertices[gwgh - width + 1] + new Vector3(size.x, 0f, 0f) - vertices[gwgh]);
+            tangents[gwgh] = new Vector4(lastTangent.x, lastTangent.y, lastTangent.z, tangents[gwgh].w);
 
 
             tiles_LOD.vertices = vertices;

@@ -22,7 +22,7 @@ public class ShowWorldNormals : MonoBehaviour
 		{
 			Vector3[] vertices = mesh.vertices;
 			Vector3[] normals = mesh.normals;
-			if (vertices.Length > 0)
+			if (vertices.Length > 0 && normals.Length > 0)
 			{
 				for (int i = 0; i < vertices.Length; i++)
 				{

@@ -719,22 +719,22 @@ public class SurfaceOcean : MonoBehaviour
 		{
 			iX = 0;
 		}
-		else if( iX >= g_height - 1)
+		else if( iX >= g_width - 1)
 		{
-			iX = g_height - 2;
+			iX = g_width - 2;
 		}
 
 		if(iZ < 0) 
 		{
 			iZ = 0;
 		}
-		else if( iZ >= g_width - 1)
+		else if( iZ >= g_height - 1)
 		{
-			iZ = g_width - 2;
+			iZ = g_height - 2;
 		}
 
 		//顶点的位置
-		int point1 = g_height * iZ + iX;			//pos1
+		int point1 = g_width * iZ + iX;			//pos1
 		int point2 = point1;						//pos2
 		int point3 = point1 + g_width;				//pos3
 		int point4 = point1 + 1;					//pos4

@@ -136,6 +136,38 @@ public class OceanTests
         Engine.Frames(10);
         Assert.Equal(before, MeshOf(sea).vertices);
         Harness.NoErrors();
+
+        // A tile set up with fewer rows than columns (and no sideways sway, so its mesh is a plain
+        // grid) tells the height of its mesh.
+        Harness.Reset();
+        Play();
+        sea = Harness.Find<SurfaceOcean>();
+        sea.height = 32;
+        sea.Wave_X_scale = 0;
+        Engine.Frames(10);
+        Vector3[] v = MeshOf(sea).vertices;
+        int[] t = MeshOf(sea).triangles;
+        for (float z = 3; z < 256; z += 17.3f)
+            for (float x = 3; x < 256; x += 13.1f) Assert.Equal(Surface(v, t, x, z), sea.getRealHeight(x, z), 0.01f);
+        Harness.NoErrors();
+    }
+
+    // The whole-ocean tile (no scene places it, so a scene of the test's own does), set up without a
+    // sun as its Update allows: it builds its grid with the big wave and its sea moves.
+    [Fact]
+    public void AWholeOceanTileWithoutASunBuildsItsWaveAndMoves()
+    {
+        Harness.Reset();
+        Engine.Scenes["whole-ocean-test"] = () => Engine.KeepEmpty(SceneTable.Place("WholeOcean", null, typeof(MeshFilter), typeof(MeshRenderer), typeof(MyWholeOcean)).GetComponent<MyWholeOcean>(), "sun");
+        Engine.LoadScene("whole-ocean-test");
+        MyWholeOcean ocean = Harness.Find<MyWholeOcean>();
+        Engine.Frames(10);
+        Vector3[] before = MeshOf(ocean).vertices;
+        Assert.Equal(65 * 65, before.Length);
+        Assert.InRange(before.Max(p => p.y), 10, 20);
+        Engine.Frames(5);
+        Assert.Contains(MeshOf(ocean).vertices.Zip(before, (a, b) => (a - b).magnitude), d => d > 0.01f);
+        Harness.NoErrors();
     }
 
     [Fact]
