@@ -205,8 +205,8 @@ public class FanShapeSkidMarks : MonoBehaviour {
     }
     public void clear() {
     }
-    private Vector3 getLeftVertice(FanMarkSection cur, float dis, float rightScale, float Normolscale) {
-        return cur.pos + cur.outDir * dis * rightScale + cur.normal * dis * Normolscale;
+    private Vector3 getLeftVertice(FanMarkSection cur, float dis, float sideScale, float Normolscale) {
+        return cur.pos + cur.outDir * dis * sideScale + cur.normal * dis * Normolscale;
     }
     private Vector3 getRightVertice(FanMarkSection cur, float dis, float rightScale, float Normolscale) {
         return cur.pos + cur.outDir * dis * rightScale + cur.normal * dis * Normolscale;
@@ -266,13 +266,13 @@ public class FanShapeSkidMarks : MonoBehaviour {
 
                     Vector3 curOffsetDisVector = (Time.time - cur.time) * VerticleMovingSpeed * MovingVectory;
                     Vector3 lastOffsetDisVector = (Time.time - lastCur.time) * VerticleMovingSpeed * MovingVectory;
-                    Vector3 lastCurLeet = lastOffsetDisVector + preOffsetDis;
-                    Vector3 curLeet = curOffsetDisVector + curOffset;
+                    Vector3 lastCurShift = lastOffsetDisVector + preOffsetDis;
+                    Vector3 curShift = curOffsetDisVector + curOffset;
                     if (cur.isLeftSide) {
-                        vertices[VertexCreate * 4] = getLeftVertice(lastCur, lastLeftDis, curLeftScale, 1) + lastCurLeet; ;
-                        vertices[VertexCreate * 4 + 1] = lastCur.pos + lastCurLeet;
-                        vertices[VertexCreate * 4 + 2] = getLeftVertice(cur, leftDis, curLeftScale, 1) + curLeet;
-                        vertices[VertexCreate * 4 + 3] = cur.pos + curLeet;
+                        vertices[VertexCreate * 4] = getLeftVertice(lastCur, lastLeftDis, curLeftScale, 1) + lastCurShift; ;
+                        vertices[VertexCreate * 4 + 1] = lastCur.pos + lastCurShift;
+                        vertices[VertexCreate * 4 + 2] = getLeftVertice(cur, leftDis, curLeftScale, 1) + curShift;
+                        vertices[VertexCreate * 4 + 3] = cur.pos + curShift;
                         // The edge at the boat stays on the ocean surface, and the outer edge is
                         // raised by the same amount. This keeps the arc height relative to the
                         // wave.
@@ -289,12 +289,12 @@ public class FanShapeSkidMarks : MonoBehaviour {
                         // edgeLines adds up the length of the outer edge along the chain. Divided
                         // by disDamp, it becomes the V coordinate, so the texture tiles by
                         // distance.
-                        edgeLines += ZMyth.huffDis(getLeftVertice(lastCur, lastMaxLeftDis, curLeftScale, 1) - getLeftVertice(cur, curMaxLeftDis, curLeftScale, 1) + lastCurLeet - curLeet);
+                        edgeLines += ZMyth.huffDis(getLeftVertice(lastCur, lastMaxLeftDis, curLeftScale, 1) - getLeftVertice(cur, curMaxLeftDis, curLeftScale, 1) + lastCurShift - curShift);
                     } else {
-                        vertices[VertexCreate * 4] = lastCur.pos + lastCurLeet;
-                        vertices[VertexCreate * 4 + 1] = getRightVertice(lastCur, lastLeftDis, curRightScale, 1) + lastCurLeet;
-                        vertices[VertexCreate * 4 + 2] = cur.pos + curLeet;
-                        vertices[VertexCreate * 4 + 3] = getRightVertice(cur, leftDis, curRightScale, 1) + curLeet;
+                        vertices[VertexCreate * 4] = lastCur.pos + lastCurShift;
+                        vertices[VertexCreate * 4 + 1] = getRightVertice(lastCur, lastLeftDis, curRightScale, 1) + lastCurShift;
+                        vertices[VertexCreate * 4 + 2] = cur.pos + curShift;
+                        vertices[VertexCreate * 4 + 3] = getRightVertice(cur, leftDis, curRightScale, 1) + curShift;
                         if (isUpdatePosY && Time.time - cur.time < FanLifeTime) {
                             float preYPointOne = vertices[VertexCreate * 4].y;
                             vertices[VertexCreate * 4].y = playerControl.getOceanSurfacePosY(vertices[VertexCreate * 4]);
@@ -413,15 +413,15 @@ public class FanShapeSkidMarks : MonoBehaviour {
                     Vector3 curOffsetDisVector = (Time.time - cur.time) * VerticleMovingSpeed * MovingVectory;
                     Vector3 lastOffsetDisVector = (Time.time - lastCur.time) * VerticleMovingSpeed * MovingVectory;
 
-                    Vector3 lastCurLeet = lastOffsetDisVector + preOffsetDis;
-                    Vector3 curLeet = curOffsetDisVector + tmp_curOffset;
+                    Vector3 lastCurShift = lastOffsetDisVector + preOffsetDis;
+                    Vector3 curShift = curOffsetDisVector + tmp_curOffset;
                     if (cur.isLeftSide) {
 
-                        vertices[VerDex * 4] = getLeftVertice(lastCur, lastLeftDis, curLeftScale, 1) + lastCurLeet;
-                        vertices[VerDex * 4 + 1] = lastCur.pos + lastCurLeet;
+                        vertices[VerDex * 4] = getLeftVertice(lastCur, lastLeftDis, curLeftScale, 1) + lastCurShift;
+                        vertices[VerDex * 4 + 1] = lastCur.pos + lastCurShift;
 
-                        vertices[VerDex * 4 + 2] = getLeftVertice(cur, leftDis, curLeftScale, 1) + curLeet;
-                        vertices[VerDex * 4 + 3] = cur.pos + curLeet;
+                        vertices[VerDex * 4 + 2] = getLeftVertice(cur, leftDis, curLeftScale, 1) + curShift;
+                        vertices[VerDex * 4 + 3] = cur.pos + curShift;
                         if (isUpdatePosY && Time.time - cur.time < FanLifeTime) {
                             float preYPointOne = vertices[VerDex * 4 + 1].y;
                             vertices[VerDex * 4 + 1].y = playerControl.getOceanSurfacePosY(vertices[VerDex * 4 + 1]);
@@ -431,10 +431,10 @@ public class FanShapeSkidMarks : MonoBehaviour {
                             vertices[VerDex * 4 + 2].y += vertices[VerDex * 4 + 3].y - preYPointFour;
                         }
                     } else {
-                        vertices[VerDex * 4] = lastCur.pos + lastCurLeet;
-                        vertices[VerDex * 4 + 1] = getRightVertice(lastCur, lastLeftDis, curRightScale, 1) + lastCurLeet;
-                        vertices[VerDex * 4 + 2] = cur.pos + curLeet;
-                        vertices[VerDex * 4 + 3] = getRightVertice(cur, leftDis, curRightScale, 1) + curLeet;
+                        vertices[VerDex * 4] = lastCur.pos + lastCurShift;
+                        vertices[VerDex * 4 + 1] = getRightVertice(lastCur, lastLeftDis, curRightScale, 1) + lastCurShift;
+                        vertices[VerDex * 4 + 2] = cur.pos + curShift;
+                        vertices[VerDex * 4 + 3] = getRightVertice(cur, leftDis, curRightScale, 1) + curShift;
                         if (isUpdatePosY && Time.time - cur.time < FanLifeTime) {
                             float preYPointOne = vertices[VerDex * 4].y;
                             vertices[VerDex * 4].y = playerControl.getOceanSurfacePosY(vertices[VerDex * 4]);
