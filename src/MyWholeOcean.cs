@@ -73,8 +73,7 @@ public class MyWholeOcean : MonoBehaviour
         }
         prevOffsetTime = elapsedTime;
         float t = (elapsedTime * offsetTimeFreq) - nowBlock;
-        float re = Mathf.Lerp(prevOffsetValue, nextOffsetValue, t);
-        return re;
+        return Mathf.Lerp(prevOffsetValue, nextOffsetValue, t);
     }
     void EnableReflection(bool isActive)
     {
@@ -201,7 +200,7 @@ public class MyWholeOcean : MonoBehaviour
         {
             for (x = 0; x < g_width; x++)
             {
-                var vec3 = new Vector3((float)x, 0, (float)y);
+                var vec3 = new Vector3(x, 0, y);
                 t_vertices[y * g_width + x] = Vector3.Scale(vec2, vec3);
                 texcoord[y * g_width + x] = Vector2.Scale(new Vector2(x, y), vec);
             }
@@ -276,9 +275,9 @@ public class MyWholeOcean : MonoBehaviour
             for (int x = 0; x < g_width; x++)
             {//列
                 float h_temp = 0;
-                baseVec = new Vector3((float)x, 0, (float)z);
+                baseVec = new Vector3(x, 0, z);
                 Vector3 temp;
-                temp = new Vector3((float)x, 0, (float)z);
+                temp = new Vector3(x, 0, z);
                 temp = Vector3.Scale(vec2, baseVec);
                 float cha = temp.x - x_pos;
                 float y = 0;
@@ -319,9 +318,9 @@ public class MyWholeOcean : MonoBehaviour
     /// </summary>
     void addClone(float x, float y, float z)
     {
-        GameObject z2 = Instantiate(clone) as GameObject;
+        GameObject cloneObj = Instantiate(clone);
 
-        z2.transform.position = new Vector3(transform.position.x + x, transform.position.y + y, transform.position.z + z);
+        cloneObj.transform.position = new Vector3(transform.position.x + x, transform.position.y + y, transform.position.z + z);
     }
     /// <summary>
     /// 更新mesh的三角形偏移值
@@ -448,10 +447,10 @@ public class MyWholeOcean : MonoBehaviour
         {
             // Maps indices to signed frequencies in FFT order: for 64 samples, 0..31 stay and
             // 32..63 become -32..-1.
-            float kz = m < (height / 2.0f) ? (float)m : -height + m;
+            float kz = m < (height / 2.0f) ? m : -height + m;
             for (int n = 0; n < width; n++)
             {
-                float kx = n < (width / 2.0f) ? (float)n : -width + n;
+                float kx = n < (width / 2.0f) ? n : -width + n;
                 var v = new Vector2(pix2 * kx / size.x, pix2 * kz / size.z);
                 // 0.707 is about 1/sqrt(2). New random numbers are drawn on every call, so
                 // changing windx, windy or normal_scale reseeds the whole pattern.
@@ -516,8 +515,8 @@ public class MyWholeOcean : MonoBehaviour
                 for (int n = 0; n < width; n++)
                 {
                     int x = width * m + n;
-                    float kz = m < hhalf ? (float)m : -height + m;
-                    float kx = n < whalf ? (float)n : -width + n;
+                    float kz = m < hhalf ? m : -height + m;
+                    float kx = n < whalf ? n : -width + n;
                     float vx = pix2 * kx / size.x;
                     float vz = pix2 * kz / size.z;
                     float v = (float)System.Math.Sqrt(vx * vx + vz * vz);
@@ -549,8 +548,8 @@ public class MyWholeOcean : MonoBehaviour
                 normals = new Vector3[baseHeight.Length];
                 tangents = new Vector4[baseHeight.Length];
             }
-            float vert = Wave_X_scale / (float)wh;
-            float verts = waveScale / (float)wh;
+            float vert = Wave_X_scale / wh;
+            float verts = waveScale / wh;
             float verti = 1f / verts;
             for (int m = 0; m < wh; m++)
             {
