@@ -158,12 +158,12 @@ public class OceanWave : MonoBehaviour {
         else
         {
 
-            GameObject ff2 = (GameObject)(Instantiate(readProfeb("Profeb", "WaveTopEffect_2")));
-            ff2.transform.parent = m_transform;
-            waveTopParticle = ff2.GetComponent<ParticleManager>().particles;
-            GameObject ff1 = (GameObject)(Instantiate(readProfeb("Profeb", "WaveDownEffect_2")));
-            ff1.transform.parent = m_transform;
-            waveDownParticle = ff1.GetComponent<ParticleManager>().particles;
+            GameObject waveTopEffect = Instantiate(readProfeb("Profeb", "WaveTopEffect_2"));
+            waveTopEffect.transform.parent = m_transform;
+            waveTopParticle = waveTopEffect.GetComponent<ParticleManager>().particles;
+            GameObject waveDownEffect = Instantiate(readProfeb("Profeb", "WaveDownEffect_2"));
+            waveDownEffect.transform.parent = m_transform;
+            waveDownParticle = waveDownEffect.GetComponent<ParticleManager>().particles;
         }
 
         // This replaces any inspector value, so the main camera must carry a SmoothPosFollow.
@@ -179,9 +179,9 @@ public class OceanWave : MonoBehaviour {
 
     private GameObject readProfeb(string HeadName, string fileName)
     {
-        GameObject shaderTemp = Resources.Load(HeadName + "/" + fileName, typeof(GameObject)) as GameObject;
+        GameObject prefabTemp = Resources.Load(HeadName + "/" + fileName, typeof(GameObject)) as GameObject;
         //尽量不要用了
-        return shaderTemp;
+        return prefabTemp;
     }
 
     
@@ -196,9 +196,9 @@ public class OceanWave : MonoBehaviour {
         oceanStartPos = m_transform.position;
         // The ocean is parked at y = -1000 until the OB state ends, when Update restores
         // oceanStartPos.
-        Vector3 tempStr = oceanStartPos;
-        tempStr.y = -1000;
-        m_transform.position = tempStr;
+        Vector3 tempPos = oceanStartPos;
+        tempPos.y = -1000;
+        m_transform.position = tempPos;
         gameControlInput = FindObjectOfType(typeof(GameControlInput))as GameControlInput;
 
         // Order matters: initWave creates waveShapeCreator and hands it the particle lists made in
@@ -339,7 +339,7 @@ public class OceanWave : MonoBehaviour {
         // starts.
         preIsGameBegining = GameState.Instance.isStillGaming();
 
-        // These arrays are allocated once, sized to the shape's vertices. Line 657 then makes
+        // These arrays are allocated once, sized to the shape's vertices. updateWave then makes
         // vertices the same array as t_vertices.
         if (vertices == null)
         {
@@ -437,8 +437,7 @@ public class OceanWave : MonoBehaviour {
         }
         prevOffsetTime = timeT;
         float floatOffset = timeT * offsetTimeFreq - currentOffsetTime;
-        float getFloat = Mathf.Lerp(prevOffsetValue, nextOffsetValue, floatOffset);
-        return getFloat;
+        return Mathf.Lerp(prevOffsetValue, nextOffsetValue, floatOffset);
     }
 
     public void setWaveSpeedEffect(float oceanXSpeed, float oceanZSpeed) {
@@ -532,8 +531,8 @@ public class OceanWave : MonoBehaviour {
         //applying the mesh
         int LODskip = 1;
         // With LODskip 1 this is 65 * 65 = 4225 vertices and 64 * 64 * 6 = 24576 indices.
-        Vector3[] LODvertices = new Vector3[((int)height / LODskip + 1) * ((int)width / LODskip + 1)];
-        Vector2[] uvLOD = new Vector2[((int)height / LODskip + 1) * ((int)width / LODskip + 1)];
+        Vector3[] LODvertices = new Vector3[(height / LODskip + 1) * (width / LODskip + 1)];
+        Vector2[] uvLOD = new Vector2[(height / LODskip + 1) * (width / LODskip + 1)];
         int counter = 0;
         for (int y = 0; y < g_height; y += LODskip)
         {
@@ -550,22 +549,22 @@ public class OceanWave : MonoBehaviour {
 
         tiles_LOD.bounds = bounds;
 
-        int[] LODtriangles = new int[(int)height / LODskip * (int)width / LODskip * 2 * 3];
+        int[] LODtriangles = new int[height / LODskip * width / LODskip * 2 * 3];
 
         counter = 0;
-        int rowLength = (int)width / LODskip + 1;
-        for (int y = 0; y < (int)height / LODskip; y++)
+        int rowLength = width / LODskip + 1;
+        for (int y = 0; y < height / LODskip; y++)
         {
-            for (int x = 0; x < (int)width / LODskip; x++)
+            for (int x = 0; x < width / LODskip; x++)
             {
                 // Each cell makes two triangles that share the edge from (y+1, x) to (y, x+1).
-                LODtriangles[counter++] = (int)(y * rowLength + x);
-                LODtriangles[counter++] = (int)((y + 1) * rowLength + x);
-                LODtriangles[counter++] = (int)(y * rowLength + x + 1);
+                LODtriangles[counter++] = y * rowLength + x;
+                LODtriangles[counter++] = (y + 1) * rowLength + x;
+                LODtriangles[counter++] = y * rowLength + x + 1;
 
-                LODtriangles[counter++] = (int)((y + 1) * rowLength + x);
-                LODtriangles[counter++] = (int)((y + 1) * rowLength + x + 1);
-                LODtriangles[counter++] = (int)(y * rowLength + x + 1);
+                LODtriangles[counter++] = (y + 1) * rowLength + x;
+                LODtriangles[counter++] = (y + 1) * rowLength + x + 1;
+                LODtriangles[counter++] = y * rowLength + x + 1;
             }
         }
 
