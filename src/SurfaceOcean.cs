@@ -6,7 +6,7 @@ using System;
 public class SurfaceOcean : MonoBehaviour
 {
 	const float offsetTimeFreq = 1f / 60f;	//offset 频率
-	const float pix2 = Mathf.PI;			//pi 
+	const float pi = Mathf.PI;			//pi 
 	const float timeFreq = 1f / 280f; 		//时间频率
 	Material material;
 	public Vector3 size = new Vector3(256, 30, 256);
@@ -124,8 +124,7 @@ public class SurfaceOcean : MonoBehaviour
 
 	Shader readShader(string fileName)
 	{
-		Shader shader = (Shader)Resources.Load("Shader/" + fileName,typeof(Shader)) as Shader;
-		return shader;
+		return Resources.Load("Shader/" + fileName,typeof(Shader)) as Shader;
 	}
 
 
@@ -201,8 +200,7 @@ public class SurfaceOcean : MonoBehaviour
 
 		prevOffsetTime = curTime;
 		float t = (curTime * offsetTimeFreq - currenFreqInt);
-		float value = Mathf.Lerp(prevOffsetValue, nextOffsetValue, t);
-		return value;
+		return Mathf.Lerp(prevOffsetValue, nextOffsetValue, t);
 	}
 
 	void initWave()
@@ -447,7 +445,7 @@ public class SurfaceOcean : MonoBehaviour
 				float widthMap = iX < width / 2f ? iX : -width + iX;
 
 				//计算两个方向的波速度
-				Vector2 vec_k = new Vector2(pix2 * widthMap / size.x, pix2 * heightMap / size.z);
+				Vector2 vec_k = new Vector2(pi * widthMap / size.x, pi * heightMap / size.z);
 
 				//获取Pq(k)
 				h0[width * iY + iX] = new ComplexF(GaussianRnd(), GaussianRnd()) * 0.707f * (float)Math.Sqrt(P_spectrum(vec_k, wind));
@@ -513,8 +511,8 @@ public class SurfaceOcean : MonoBehaviour
 						float heightMap = iY < hhalf ? iY : -height + iY;
 						float widthMap = iX < whalf ? iX : -width + iX;
 
-						float wkx = pix2 * widthMap / size.x;
-						float wky = pix2 * heightMap / size.z;
+						float wkx = pi * widthMap / size.x;
+						float wky = pi * heightMap / size.z;
 						float wk = (float)Math.Sqrt(wkx * wkx + wky * wky);
 
 						//派生弥散方程
@@ -571,7 +569,7 @@ public class SurfaceOcean : MonoBehaviour
 			//boss台前的边界值
 			float leftEndPos = oceanWave.EdgeMinX;
 			float rightEndPos = oceanWave.EdgeMaxX;
-			float heightMapZPos = m_transform.position.x;
+			float heightMapXPos = m_transform.position.x;
 
 			for (int iX = 0; iX < wh; ++iX)
 			{
@@ -583,7 +581,7 @@ public class SurfaceOcean : MonoBehaviour
 
 				// Inside EdgeMinX..EdgeMaxX in world x, the vertex keeps its base height, but it
 				// still gets the x shift.
-				if(vertices[mapIndex].x + heightMapZPos > leftEndPos && vertices[mapIndex].x + heightMapZPos < rightEndPos)
+				if(vertices[mapIndex].x + heightMapXPos > leftEndPos && vertices[mapIndex].x + heightMapXPos < rightEndPos)
 				{
 					//改点区域在这两个之间
 					canUseScaleArea = 0;			
@@ -637,7 +635,7 @@ public class SurfaceOcean : MonoBehaviour
 
 				vertices[mapIndex] = baseHeight[mapIndex];
 
-				if(vertices[mapIndex].x + heightMapZPos > leftEndPos && vertices[mapIndex].x + heightMapZPos < rightEndPos)
+				if(vertices[mapIndex].x + heightMapXPos > leftEndPos && vertices[mapIndex].x + heightMapXPos < rightEndPos)
 				{
 					//改点区域在这两个之间
 					canUseScaleArea = 0;			
@@ -668,11 +666,11 @@ public class SurfaceOcean : MonoBehaviour
 				{
 					// The last column takes its direction from a vertex near the row start,
 					// shifted one tile width along x, so the tangent follows the wrap.
-					tangents[i] =(Vector4)Vector3.Normalize(vertices[i - width + 1] + Vector3.right * size.x - vertices[i]);
+					tangents[i] =Vector3.Normalize(vertices[i - width + 1] + Vector3.right * size.x - vertices[i]);
 				}
 				else
 				{
-					tangents[i] = (Vector4)Vector3.Normalize(vertices[i + 1] - vertices[i]);
+					tangents[i] = Vector3.Normalize(vertices[i + 1] - vertices[i]);
 				}
 				tangents[i].w = 1;
 			}
