@@ -119,7 +119,7 @@ public class Skidmarks : MonoBehaviour
 		
 		// Indices grow without bound and wrap with modulo, so the oldest section is overwritten
 		// once numMarks passes maxMarks.
-		MarkSection curSection = (MarkSection)skidmarks[numMarks%maxMarks];
+		MarkSection curSection = skidmarks[numMarks%maxMarks];
 		curSection.pos = pos + normal * groundOffset;
 		curSection.normal = normal;
 		curSection.intensity = intensity;
@@ -130,7 +130,7 @@ public class Skidmarks : MonoBehaviour
 		
 		if(lastIndex != -1)
 		{
-            MarkSection lastSection = (MarkSection)skidmarks[lastIndex % maxMarks];
+            MarkSection lastSection = skidmarks[lastIndex % maxMarks];
 			
 			// Removes the drift the earlier section has had since it was laid, so the width
 			// direction follows the surfer's own motion rather than the scrolling water.
@@ -218,9 +218,9 @@ public class Skidmarks : MonoBehaviour
 	public float DeepColorDownScale=0.5f;
 	private void updateSkidDirection(){
 		if(isTestSkidDir){
-			MarkSection toUpdateSection=(MarkSection)skidmarks[Mathf.Max(0, numMarks-1)%maxMarks];
+			MarkSection toUpdateSection=skidmarks[Mathf.Max(0, numMarks-1)%maxMarks];
 			if(toUpdateSection!=null&&toUpdateSection.lastIndex!=-1){
-				MarkSection curSection=	(MarkSection)skidmarks[toUpdateSection.lastIndex%maxMarks];	
+				MarkSection curSection=	skidmarks[toUpdateSection.lastIndex%maxMarks];	
 				
 				Vector3 preOffsetDis= (Time.time-toUpdateSection.time)*curVerticleMovingSpeed*MovingVectory;
 				Vector3 curOffsetDis = (Time.time-curSection.time)*curVerticleMovingSpeed*MovingVectory;
@@ -246,8 +246,8 @@ public class Skidmarks : MonoBehaviour
 			// ring.
 			if(skidmarks[i].lastIndex != -1 && skidmarks[i].lastIndex > numMarks-maxMarks){	
 				
-				MarkSection  toUpdateSection=(MarkSection)skidmarks[i]; //调出最新的为将要更新的一个点
-				MarkSection curSection =(MarkSection)skidmarks[toUpdateSection.lastIndex%maxMarks];
+				MarkSection  toUpdateSection=skidmarks[i]; //调出最新的为将要更新的一个点
+				MarkSection curSection =skidmarks[toUpdateSection.lastIndex%maxMarks];
 				
 				Vector3 toUpdateOffset= (Time.time-toUpdateSection.time)*curVerticleMovingSpeed*MovingVectory;
 				Vector3 curSectionOffset = (Time.time-curSection.time)*curVerticleMovingSpeed*MovingVectory;
@@ -367,8 +367,8 @@ public class Skidmarks : MonoBehaviour
 			int i=j%maxMarks;
 			
 			if(skidmarks[i].lastIndex != -1 && skidmarks[i].lastIndex > numMarks-maxMarks){	
-				MarkSection  curSection=(MarkSection) skidmarks[i]; //调出最新的为将要更新的一个点
-				MarkSection lastSection = (MarkSection)skidmarks[curSection.lastIndex%maxMarks];
+				MarkSection  curSection=skidmarks[i]; //调出最新的为将要更新的一个点
+				MarkSection lastSection = skidmarks[curSection.lastIndex%maxMarks];
 				normals[vp*4] = lastSection.normal;
 				normals[vp*4+1] = lastSection.normal;
 				normals[vp*4+2] = curSection.normal;
