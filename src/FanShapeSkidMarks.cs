@@ -269,7 +269,7 @@ public class FanShapeSkidMarks : MonoBehaviour {
                     Vector3 lastCurShift = lastOffsetDisVector + preOffsetDis;
                     Vector3 curShift = curOffsetDisVector + curOffset;
                     if (cur.isLeftSide) {
-                        vertices[VertexCreate * 4] = getLeftVertice(lastCur, lastLeftDis, curLeftScale, 1) + lastCurShift; ;
+                        vertices[VertexCreate * 4] = getLeftVertice(lastCur, lastLeftDis, curLeftScale, 1) + lastCurShift;
                         vertices[VertexCreate * 4 + 1] = lastCur.pos + lastCurShift;
                         vertices[VertexCreate * 4 + 2] = getLeftVertice(cur, leftDis, curLeftScale, 1) + curShift;
                         vertices[VertexCreate * 4 + 3] = cur.pos + curShift;
