@@ -25,7 +25,7 @@ public static class AttributionInfo {
 		boardData = attribution;
 		foreach (BoardData data in attribution) {
 			// Each board's contribution is its highest level only, the last row added.
-			BoardAttribution tmp = (BoardAttribution)data.getMaxLevelBoardInfo();
+			BoardAttribution tmp = data.getMaxLevelBoardInfo();
 			maxBoardAttribution.jumpHeight = Mathf.Max(maxBoardAttribution.jumpHeight, tmp.jumpHeight);
 			maxBoardAttribution.moveSpeed = Mathf.Max(maxBoardAttribution.moveSpeed, tmp.moveSpeed);
 			maxBoardAttribution.rotateSpeed = Mathf.Max(maxBoardAttribution.rotateSpeed, tmp.rotateSpeed);
@@ -58,7 +58,7 @@ public static class AttributionInfo {
 		// getActionInfo.
 		if(level < 0)
 			level = 0;
-		return (ActionAttribution)((ActionData)actionData[id]).getActionInfo(level);
+		return actionData[id].getActionInfo(level);
 	}
 	
 	
@@ -66,7 +66,7 @@ public static class AttributionInfo {
 	public static BoardAttribution getCurBoardInfo (int id) {
 		// Unlike the action lookup there is no clamp below zero, so a stored level of 0 gives
 		// index -1.
-		return (BoardAttribution)((BoardData)boardData[id]).getBoardInfo(Settings.getBoardLevel(id)-1);
+		return boardData[id].getBoardInfo(Settings.getBoardLevel(id)-1);
 	}
 	
 	public static BoardAttribution getCurBoardInfo() {
@@ -74,7 +74,7 @@ public static class AttributionInfo {
 	}
 	
 	public static PlayerAttribution getCurPlayerInfo (int id) {
-		return (PlayerAttribution)playerAttribution[id];
+		return playerAttribution[id];
 	}
 	
 	public static PlayerAttribution getCurPlayerInfo() {

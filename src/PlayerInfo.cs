@@ -74,13 +74,13 @@ public class BoardData {
 	
 	public BoardAttribution getMaxLevelBoardInfo () {
 		// maxLevel counts the rows added, so an empty board throws here.
-		return (BoardAttribution)boardData[maxLevel-1];
+		return boardData[maxLevel-1];
 	}
 	
 	public BoardAttribution getBoardInfo(int level) {
 		// Levels past the end clamp to the top row; negative levels are not clamped.
-		if (level >= maxLevel) return (BoardAttribution)boardData[maxLevel-1];
-		return (BoardAttribution)boardData[level];
+		if (level >= maxLevel) return boardData[maxLevel-1];
+		return boardData[level];
 	}
 }
 

@@ -56,11 +56,11 @@ public class ActionData {
 	}
 	
 	public ActionAttribution getMaxLevelActrionInfo () {
-		return (ActionAttribution)actionData[maxLevel-1];
+		return actionData[maxLevel-1];
 	}
 	
 	public ActionAttribution getActionInfo (int level) {
-		if (level >= maxLevel) return (ActionAttribution)actionData[maxLevel - 1];
-		return (ActionAttribution)actionData[level];
+		if (level >= maxLevel) return actionData[maxLevel - 1];
+		return actionData[level];
 	}
 }
