@@ -32,7 +32,7 @@ public class DialogExit : Dialog, OnButtonClickListener
     public override int Key()
     {
         // Must be unique among dialog keys.
-        return 9;
+        return (int)WindowID.Dialog_Exit;
     }
 
     /// <summary>
@@ -42,12 +42,12 @@ public class DialogExit : Dialog, OnButtonClickListener
     {
         if (Doodle.DConsts.isPortrait)
         {
-            yy = 240;
-            xx = 145;
+            offsetY = 240;
+            offsetX = 145;
         }
         else {
-            yy = 170;
-            xx = 145;
+            offsetY = 170;
+            offsetX = 145;
         }
 
         windowData.destroyAfterHide = true;
@@ -62,8 +62,8 @@ public class DialogExit : Dialog, OnButtonClickListener
         Platform.Instance.RegisterFullScreenExitClosedListener(MoveToPos);
     }
 
-    float xx = 0;
-    float yy = 0;
+    float offsetX = 0;
+    float offsetY = 0;
     /// <summary>
     /// 窗口显示方法
     /// </summary>
@@ -72,26 +72,26 @@ public class DialogExit : Dialog, OnButtonClickListener
     {
         base.OnShowWindow(data);
 
-        // When an exit ad will show, the buttons are spread to the edges by yy to leave room for
-        // it; otherwise they sit on the centre line.
+        // When an exit ad will show, the buttons are spread to the edges by offsetY to leave room
+        // for it; otherwise they sit on the centre line.
         if (Platform.IsFullScreenSmallReady())
         {
             Debug.Log("11111111111111");
             Platform.ShowFullScreenExitSmall();
 
-            title.transform.localPosition = new Vector3(0, yy, 0);
-            buttonExit.transform.localPosition = new Vector3(-xx, -yy, 0);
-            buttonMoreGame.transform.localPosition = new Vector3(0, -yy, 0);
-            buttonCancel.transform.localPosition = new Vector3(xx, -yy, 0);
+            title.transform.localPosition = new Vector3(0, offsetY, 0);
+            buttonExit.transform.localPosition = new Vector3(-offsetX, -offsetY, 0);
+            buttonMoreGame.transform.localPosition = new Vector3(0, -offsetY, 0);
+            buttonCancel.transform.localPosition = new Vector3(offsetX, -offsetY, 0);
 
             Platform.HideFeatureView();
         }
         else {
             Debug.Log("22222222222");
             title.transform.localPosition = new Vector3(0, 100, 0);
-            buttonExit.transform.localPosition = new Vector3(-xx, 0, 0);
+            buttonExit.transform.localPosition = new Vector3(-offsetX, 0, 0);
             buttonMoreGame.transform.localPosition = new Vector3(0, 0, 0);
-            buttonCancel.transform.localPosition = new Vector3(xx, 0, 0);
+            buttonCancel.transform.localPosition = new Vector3(offsetX, 0, 0);
 
             Platform.ShowFeatureView();
         }    
@@ -144,9 +144,9 @@ public class DialogExit : Dialog, OnButtonClickListener
         if (!isEnable) return;
 
         TweenPosition.Begin(title, 0.2f, new Vector3(0, 100, 0));
-        TweenPosition.Begin(buttonExit, 0.2f, new Vector3(-xx, 0, 0));
+        TweenPosition.Begin(buttonExit, 0.2f, new Vector3(-offsetX, 0, 0));
         TweenPosition.Begin(buttonMoreGame, 0.2f, new Vector3(0, 0, 0));
-        TweenPosition.Begin(buttonCancel, 0.2f, new Vector3(xx, 0, 0));
+        TweenPosition.Begin(buttonCancel, 0.2f, new Vector3(offsetX, 0, 0));
     }
     #endregion
 
