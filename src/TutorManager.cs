@@ -9,7 +9,7 @@ using UnityEngine;
 public class TutorManager : MonoBehaviour
 {
     /// <summary>
-    /// Class comment: the tutorial overlay. A caller asks isNeedShowTutor, shows one add*Tutor
+    /// The tutorial overlay. A caller asks isNeedShowTutor, shows one add*Tutor
     /// variant, then ends it with finishedTutorClicked or finishedTutor. The same step counters are
     /// shared through Settings with TutorManager_root2.
     /// </summary>

@@ -9,7 +9,7 @@ using UnityEngine;
 public class TutorManager_root2 : MonoBehaviour
 {
     /// <summary>
-    /// Class comment: second overlay instance, with the same contract as TutorManager. It completes
+    /// Second overlay instance, with the same contract as TutorManager. It completes
     /// background-tap hints at steps 4 and 9 and tracks failure hints through isShowing.
     /// </summary>
     private Transform m_transform;
