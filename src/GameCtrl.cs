@@ -103,7 +103,7 @@ public class GameCtrl : MonoBehaviour {
 			return;
 		}
 		if (gameControlInput.IsUnderWater) {
-			if (abCtrlUtil.flushState(2)) {
+			if (abCtrlUtil.flushState(GameState.IN_WATER)) {
 				if (abCtrlUtil.getNextStepAction() != 0) {
 					actProcessManager.Show();
 					actProcessManager.setUnderWaterTime();
@@ -112,7 +112,7 @@ public class GameCtrl : MonoBehaviour {
 				}
 			}
 		} else {
-			if (abCtrlUtil.flushState(3)) {
+			if (abCtrlUtil.flushState(GameState.IN_SKY)) {
 				gameControlInput.playerCtrl.initGoOutFromWater();
 				actProcessManager.hide();
 			}
@@ -128,15 +128,15 @@ public class GameCtrl : MonoBehaviour {
 		// The help list picks its state in priority order: under water 2, airborne 3, on the wave
 		// top 1, otherwise on ground 0. The list is redrawn only when the state changes.
 		if (gameControlInput.IsUnderWater) {
-			isStateChanged = abCtrlUtil.flushCurUseListState(2);
+			isStateChanged = abCtrlUtil.flushCurUseListState(GameState.IN_WATER);
 		} else {
 			if (!gameControlInput.IsOnGround) {
-				isStateChanged = abCtrlUtil.flushCurUseListState(3);
+				isStateChanged = abCtrlUtil.flushCurUseListState(GameState.IN_SKY);
 			} else {
 				if (gameControlInput.playerCtrl.IsTopState) {
-					isStateChanged = abCtrlUtil.flushCurUseListState(1);
+					isStateChanged = abCtrlUtil.flushCurUseListState(GameState.TOP);
 				} else if (gameControlInput.IsOnGround) {
-					isStateChanged = abCtrlUtil.flushCurUseListState(0);
+					isStateChanged = abCtrlUtil.flushCurUseListState(GameState.NULL);
 				}
 			}
 		}
@@ -308,10 +308,10 @@ public class GameCtrl : MonoBehaviour {
 	{
 		if (Settings.isTestStepAction) {
 			int stepAct = abCtrlUtil.getNextStepAction();
-			if (s == 'A' && ((stepAct & 0x01) == 0x00)) {
+			if (s == 'A' && ((stepAct & StepActState.CAN_ADD_A) == 0x00)) {
 				return;
 			}
-			if (s == 'B' && ((stepAct & 0x02) == 0x00)) {
+			if (s == 'B' && ((stepAct & StepActState.CAN_ADD_B) == 0x00)) {
 				return;
 			}
 			// A negative result from the process manager means the press failed, and the failure
