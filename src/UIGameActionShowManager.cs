@@ -51,7 +51,7 @@ public class UIGameActionShowManager : MonoBehaviour {
 			show(firstUnlockActionid-1);
 		}
 		
-		if(TutorManager_root2.Instance.isNeedShowTutor((int)TUTOR_UPGRADE_TYPE.UPGRADE_ACTIONSHOW)){
+		if(TutorManager_root2.Instance.isNeedShowTutor(TUTOR_UPGRADE_TYPE.UPGRADE_ACTIONSHOW)){
 			TutorManager_root2.Instance.addShowButtonClickTutor(playTutorParent.parent,playTutorParent, false);
 			tutorBg.gameObject.SetActiveRecursively(true);
 			tutorBg.localPosition = Vector3.zero;

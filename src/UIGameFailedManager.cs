@@ -54,7 +54,7 @@ public class UIGameFailedManager : MonoBehaviour {
 		}
 		isCalcedAds = false;
 		flushShow();
-		if(TutorManager_root2.Instance.isNeedShowUpgradeTutor((int)TUTOR_UPGRADE_TYPE.UPGRADE_FAIL)){
+		if(TutorManager_root2.Instance.isNeedShowUpgradeTutor(TUTOR_UPGRADE_TYPE.UPGRADE_FAIL)){
 			TutorManager_root2.Instance.addShowButtonClickTutor(upgradeButton.transform.parent,upgradeButton.transform, false);
 		}
 	}

@@ -279,7 +279,7 @@ public class UIStepRewardManager : MonoBehaviour
 		// gift is 1-based for boards and characters; for gold and dollar it is the amount itself.
 		int giftIndex = AttributionInfo.journeyGiftData[id].gift - 1;
 
-		if ((int)AttributionInfo.journeyGiftData[id].giftKind == 0)
+		if (AttributionInfo.journeyGiftData[id].giftKind == GiftKind.board)
 		{
 			roleSign.enabled = true;
 			
