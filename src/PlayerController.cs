@@ -104,9 +104,7 @@ public class PlayerController : MonoBehaviour
     }
     private Texture readTexture(string HeadName, string fileName)
     {
-        Texture curText = Resources.Load(HeadName + "/" + fileName, typeof(Texture)) as Texture;
-
-        return curText;
+        return Resources.Load(HeadName + "/" + fileName, typeof(Texture)) as Texture;
     }
 
     public void setPlayerData(PlayerAttribution playerData, BoardAttribution boardData)

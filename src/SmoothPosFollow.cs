@@ -79,7 +79,7 @@ public class SmoothPosFollow : MonoBehaviour
         // unset stay null and setTargetPos ignores them.
         wantedInfo = new AimPosInfo[Type.GetType("ActionKind").GetFields().Length];
         wantedInfo[(int)ActionKind.stand] = new AimPosInfo(new Vector3(30.0f, 8.0f, -16.0f), 3.0f, 8);
-        wantedInfo[(int)ActionKind.skyTouch] = new AimPosInfo(new Vector3(18.11f, 8.6f, -12.0f), 5.0f, 5); ;
+        wantedInfo[(int)ActionKind.skyTouch] = new AimPosInfo(new Vector3(18.11f, 8.6f, -12.0f), 5.0f, 5);
         wantedInfo[(int)ActionKind.rightHand] = new AimPosInfo(new Vector3(22.0f, 5.0f, 0.0f), 3.0f, 40);
         wantedInfo[(int)ActionKind.leftHand] = new AimPosInfo(new Vector3(22.0f, 15.0f, -15.0f), 3.0f, 80);
         wantedInfo[(int)ActionKind.sky_inwater] = new AimPosInfo(new Vector3(0.0f, 4.0f, -18.0f), 10.0f, 40);
@@ -121,8 +121,7 @@ public class SmoothPosFollow : MonoBehaviour
 
     GameObject readProfeb(string HeadName, string fileName)
     {
-        GameObject go = Resources.Load(HeadName + "/" + fileName, typeof(GameObject)) as GameObject;
-        return go;
+        return Resources.Load(HeadName + "/" + fileName, typeof(GameObject)) as GameObject;
     }
 	
 	void Update()

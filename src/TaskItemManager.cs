@@ -140,8 +140,7 @@ public class TaskItemManager : MonoBehaviour
 	
 	public void flushTask()
 	{
-		int taskKind = randomActionKind();
-		flushTask(taskKind);
+		flushTask(randomActionKind());
 	}
 	
 	private void flushTask(int taskKind)
@@ -235,7 +234,7 @@ public class TaskItemManager : MonoBehaviour
 		int endIndex = 0;
 		for (int i = 1; i < num; i++)
 		{
-			begIndex += 1 << (i & 31);
+			begIndex += 1 << i;
 		}
 		endIndex = begIndex + (1 << num);
 		endIndex = Mathf.Min(endIndex, ABCtrlUtil.ActionTotleCnt);

@@ -90,8 +90,7 @@ public class UIGameOBScreenManager : MonoBehaviour {
 	private void flushGameData(NormalModelData gameData){
 		setLevel(Settings.curUsingMissionIndex);
 		setAimScore(gameData.aimScore);
-		int level = Settings.curUsingMissionIndex;
-		setPlacelName(level);
+		setPlacelName(Settings.curUsingMissionIndex);
 		
 		flushTimeData(gameData.weather);
 	}

@@ -199,17 +199,17 @@ public class UIGameScreenManager : MonoBehaviour {
         if (minute < 10) {
             str.Append(0);
         }
-        str.Append((minute));
-        str.Append((':'));
+        str.Append(minute);
+        str.Append(':');
         if (second < 10) {
             str.Append(0);
         }
-        str.Append((second));
-        str.Append((':'));
+        str.Append(second);
+        str.Append(':');
         if (time_second < 10) {
             str.Append(0);
         }
-        str.Append((time_second));
+        str.Append(time_second);
         GameLeftTime.text = str.ToString();
     }
     #endregion
