@@ -140,7 +140,7 @@ public class ABCtrlUtil
         curActionIndex = getSkyNextIndex(actionStep, curActionIndex, a);
         //判断是否正确按键
         isRightAB = true;
-        actionKind = testActions[curActionIndex];
+        actionKind = skyActions[curActionIndex];
         return actionKind;
     }
 
@@ -224,8 +224,8 @@ public class ABCtrlUtil
         if (step == 3)
             return 0;
 
-        ActionKind nextS = testActions[getSkyNextIndex(step, actionIndex, 'A')];
-        ActionKind nextT = testActions[getSkyNextIndex(step, actionIndex, 'B')];
+        ActionKind nextS = skyActions[getSkyNextIndex(step, actionIndex, 'A')];
+        ActionKind nextT = skyActions[getSkyNextIndex(step, actionIndex, 'B')];
 
         if (Settings.isHasAction(getActionId(nextS)))
         {
@@ -418,7 +418,7 @@ public class ABCtrlUtil
         curUseList = new List<int>();
     }
 
-    ActionKind[] testActions = { ActionKind.jump_08, ActionKind.jump_09, ActionKind.jump_10, ActionKind.jump_21, ActionKind.jump_14, ActionKind.jump_13, ActionKind.jump_15, ActionKind.jump_11, ActionKind.jump_12, ActionKind.jump_17, ActionKind.jump_18, ActionKind.jump_16, ActionKind.jump_19, ActionKind.jump_20 };
+    ActionKind[] skyActions = { ActionKind.jump_08, ActionKind.jump_09, ActionKind.jump_10, ActionKind.jump_21, ActionKind.jump_14, ActionKind.jump_13, ActionKind.jump_15, ActionKind.jump_11, ActionKind.jump_12, ActionKind.jump_17, ActionKind.jump_18, ActionKind.jump_16, ActionKind.jump_19, ActionKind.jump_20 };
 
     ActionKind[] underWaterActions = { ActionKind.NULL, ActionKind.jump_22, ActionKind.jump_23, ActionKind.NULL, ActionKind.jump_24, ActionKind.jump_25 };
 

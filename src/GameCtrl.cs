@@ -190,7 +190,7 @@ public class GameCtrl : MonoBehaviour {
 			} else if (tm.isNeedShowTutor(12)) {
 				FlurryManager.TurorialShow(12);
 				tm.addSingleHintTutor(null, "Jump higher can make more stunts", new Vector3(0, 120f, 0), false);
-				curTutor8Time = Time.time;
+				curTutor12Time = Time.time;
 			} else if (tm.isShowFaildTutor()) {
 				tm.addSingleHintTutor(null, "Surfing forward for next wave", new Vector3(0, 120f, 0), true);
 				curFaildTutorTime = Time.time;
@@ -199,7 +199,7 @@ public class GameCtrl : MonoBehaviour {
 		// The step-12 hint and the fail hint each close by themselves 4 seconds after they were
 		// shown.
 		if (tm.isCurTutorStepShowing(12)) {
-			if (Time.time - curTutor8Time > 4f) {
+			if (Time.time - curTutor12Time > 4f) {
 				tm.finishedTutorClicked();
 			}
 		}
@@ -534,7 +534,7 @@ public class GameCtrl : MonoBehaviour {
 	bool PreIsOnGround;
 	float curSpeedDownTime;
 	float curTutorTime;
-	float curTutor8Time;
+	float curTutor12Time;
 	float curFaildTutorTime;
 	private HandSignType moveActPress;
 	private bool isMoveDownPress;

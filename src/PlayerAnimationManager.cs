@@ -300,10 +300,10 @@ public class PlayerAnimationManager
         if (curSkyActionKind != ActionKind.NULL)
         {
             int actionMapId = (int)curSkyActionKind;
-            bool isFting = PlayerAnimation.IsPlaying(ActionNames[actionMapId]);
+            bool isPlaying = PlayerAnimation.IsPlaying(ActionNames[actionMapId]);
             // Clearing curSkyActionKind on both paths means a false result is returned only once
             // per action; the next call returns true.
-            if (isFting && PlayerAnimation[ActionNames[actionMapId]].normalizedTime < ActionFinishedTime[actionMapId])
+            if (isPlaying && PlayerAnimation[ActionNames[actionMapId]].normalizedTime < ActionFinishedTime[actionMapId])
             {
                 curSkyActionKind = ActionKind.NULL;
                 return false;

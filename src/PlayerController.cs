@@ -788,13 +788,13 @@ public class PlayerController : MonoBehaviour
        gameControlInput.ctrlType == ControlType.LeftRightDir ||
        gameControlInput.ctrlType == ControlType.LeftDirRightAB)
         {
-            float xx = Mathf.Max(Mathf.Abs(turnDir), Mathf.Abs(frontDir));
+            float turnFactor = Mathf.Max(Mathf.Abs(turnDir), Mathf.Abs(frontDir));
             if (ZMyth.isRightDirAngle(preAngle, aimAngle))
             {
-                xx *= -1;
+                turnFactor *= -1;
             }
 
-            AddAngle = turnSpeed * RealTime.deltaTime * xx * animationManager.getCtrlHardness() * timeScale;
+            AddAngle = turnSpeed * RealTime.deltaTime * turnFactor * animationManager.getCtrlHardness() * timeScale;
             AddAngle = limitedOnTopWaveAngle(AddAngle, preAngle);
 
             if (!isOnGround)
@@ -935,21 +935,21 @@ public class PlayerController : MonoBehaviour
             gameControlInput.ctrlType == ControlType.LeftRightDir ||
             gameControlInput.ctrlType == ControlType.LeftDirRightAB)
         {
-            float xx = Mathf.Max(Mathf.Abs(turnDir), Mathf.Abs(frontDir));
+            float turnFactor = Mathf.Max(Mathf.Abs(turnDir), Mathf.Abs(frontDir));
             if (ZMyth.isRightDirAngle(preAngle, aimAngle) && !gameControlInput.IsGameStandingUp)
             {
-                xx *= -1;
+                turnFactor *= -1;
             }
             // In the air, steering input is ignored. The board turns toward 90 degrees at no less
             // than 110 degrees per second.
             if (!isOnGround)
             {
                 aimAngle = 90f;
-                xx = 1;
+                turnFactor = 1;
                 turnSpeed = Mathf.Max(turnSpeed, 110f);
             }
 
-            AddAngle = turnSpeed * deltaTime * xx * animationManager.getCtrlHardness() * this.moveScale;
+            AddAngle = turnSpeed * deltaTime * turnFactor * animationManager.getCtrlHardness() * this.moveScale;
 
 
             //限制浪尖上旋转的太大

@@ -243,7 +243,7 @@ public class UIGameActionShowManager : MonoBehaviour {
 		hide();
 	}
 	
-	private void nextButtonClick(GameObject rotot){
+	private void nextButtonClick(GameObject root){
 		if(TutorManager_root2.Instance.isCurTutorStepShowing(TUTOR_UPGRADE_TYPE.UPGRADE_ACTIONSHOW)){
 			return;
 		}

@@ -306,9 +306,9 @@ public class UIGameScreenManager : MonoBehaviour {
             Settings.isBlueState = true;
         }
         curBlurTime = Mathf.Min(curBlurTime + RealTime.deltaTime, blurDeltaTime);
-        float fspeed = (curBlurTime / blurDeltaTime) * 3.5f;
-        blurGameCamera.blurSize = fspeed;
-        blurUICamera.blurSize = fspeed;
+        float blurSize = (curBlurTime / blurDeltaTime) * 3.5f;
+        blurGameCamera.blurSize = blurSize;
+        blurUICamera.blurSize = blurSize;
     }
 
     #endregion
