@@ -157,7 +157,7 @@ public class PlayerAnimationManager
         }
         else if (isStandingUp)
         {
-            // Waits on clip 9, not on armpullUp; while isStandingUp is set, no sky or moving
+            // Waits on clip 9, the armpullUp clip; while isStandingUp is set, no sky or moving
             // update runs and getCtrlHardness returns 0.2.
             if (!PlayerAnimation.IsPlaying(ActionNames[9]))
             {

@@ -85,7 +85,7 @@ public class SmoothPosFollow : MonoBehaviour
         wantedInfo[(int)ActionKind.sky_inwater] = new AimPosInfo(new Vector3(0.0f, 4.0f, -18.0f), 10.0f, 40);
         wantedInfo[(int)ActionKind.underWave] = new AimPosInfo(new Vector3(5.0f, 3.0f, 18.0f), 5.0f, 5);
         wantedInfo[(int)ActionKind.succeed] = new AimPosInfo(new Vector3(0.0f, 0.0f, 14.0f), 5.0f, 5);
-        // jumpUP shares the stand entry object, so a change to one changes both.
+        // jumpUp shares the stand entry object, so a change to one changes both.
         wantedInfo[(int)ActionKind.jumpUp] = wantedInfo[(int)ActionKind.stand];
 
         underWaterPos = new Vector3(9.5f, 16.0f, -12.0f);
@@ -244,7 +244,7 @@ public class SmoothPosFollow : MonoBehaviour
                     if (curFailProcess <= 0)
                     {
                         // Cosine ease: (cos(p*PI)-1)*-0.5 goes 0 to 1 with soft ends, e.g. p=0.5
-                        // gives 0.5, halfway from the stand offset to the in_water offset.
+                        // gives 0.5, halfway from the stand offset to the underWave offset.
                         myTransform.position = curTarget.position + aimStandPos + (Mathf.Cos(startProcess * Mathf.PI) - 1.0f) * -0.5f * (wantedInfo[(int)ActionKind.underWave].pos - aimStandPos);
                         fixedCameraChange();
                     }
@@ -270,7 +270,7 @@ public class SmoothPosFollow : MonoBehaviour
                 else if (curRecoverTime < recoverDeltaTime)
                 {
                     // Recovery uses RealTime so it runs even when time is scaled; over 1.5s the
-                    // offset moves linearly from in_water to stand.
+                    // offset moves linearly from underWave to stand.
                     curRecoverTime += RealTime.deltaTime;
                     float alpha = Mathf.Clamp01(curRecoverTime / recoverDeltaTime);
                     isSmoothCamera = true;
