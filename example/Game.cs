@@ -27,7 +27,7 @@ public static partial class SceneTable
         playerCtrl.roles = RiderPrefabs();
         playerCtrl.boards = new List<GameObject>();
         for (int i = 0; i < GameDefine.boardTextureName.Length; i++) playerCtrl.boards.Add(Resources.Load("Game/Board" + i) as GameObject);
-        playerCtrl.tmpxx = 5f;                 // the rider takes off within 5 of the crest
+        playerCtrl.jumpEdgeDis = 5f;           // the rider takes off within 5 of the crest
         playerCtrl.viscousForceStep1 = 40f;    // the drag from 40 to 60 goes on from the drag below 40
         PlayerFootPosition feet = player.GetComponent<PlayerFootPosition>();
         feet.leftFoot = Place("LeftFoot", rotation).transform;

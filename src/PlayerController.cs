@@ -515,11 +515,11 @@ public class PlayerController : MonoBehaviour
             }
             if (GameState.Instance.isGaming())
             {
-                // Near the ocean edge (within tmpxx) and not drifting, heading down steeply enough
+                // Near the ocean edge (within jumpEdgeDis) and not drifting, heading down steeply enough
                 // (sin < -0.5) starts a jump. Any other heading puts the surfer into the crest
                 // state instead. Once in the crest state, a jump cannot start until the surfer
                 // leaves the edge.
-                if (tmpPlayerPos.x < (oceanWave.OceanPostion.x + tmpxx) && !isDrifting)
+                if (tmpPlayerPos.x < (oceanWave.OceanPostion.x + jumpEdgeDis) && !isDrifting)
                 {
                     if (sin < jumpLimitedSin && !isTopState)
                     {
@@ -1512,7 +1512,7 @@ public class PlayerController : MonoBehaviour
     private float curHeightScale;
     private Vector3 tmpV3;
     private float skyZSpeed = 0;
-    public float tmpxx;
+    public float jumpEdgeDis;
     private ActionKind preActionKind = ActionKind.NULL;
     public bool IsDrifting
     {
