@@ -104,9 +104,7 @@ public class PlayerController : MonoBehaviour
     }
     private Texture readTexture(string HeadName, string fileName)
     {
-        Texture curText = Resources.Load(HeadName + "/" + fileName, typeof(Texture)) as Texture;
-
-        return curText;
+        return Resources.Load(HeadName + "/" + fileName, typeof(Texture)) as Texture;
     }
 
     public void setPlayerData(PlayerAttribution playerData, BoardAttribution boardData)
@@ -517,11 +515,11 @@ public class PlayerController : MonoBehaviour
             }
             if (GameState.Instance.isGaming())
             {
-                // Near the ocean edge (within tmpxx) and not drifting, heading down steeply enough
+                // Near the ocean edge (within jumpEdgeDis) and not drifting, heading down steeply enough
                 // (sin < -0.5) starts a jump. Any other heading puts the surfer into the crest
                 // state instead. Once in the crest state, a jump cannot start until the surfer
                 // leaves the edge.
-                if (tmpPlayerPos.x < (oceanWave.OceanPostion.x + tmpxx) && !isDrifting)
+                if (tmpPlayerPos.x < (oceanWave.OceanPostion.x + jumpEdgeDis) && !isDrifting)
                 {
                     if (sin < jumpLimitedSin && !isTopState)
                     {
@@ -790,13 +788,13 @@ public class PlayerController : MonoBehaviour
        gameControlInput.ctrlType == ControlType.LeftRightDir ||
        gameControlInput.ctrlType == ControlType.LeftDirRightAB)
         {
-            float xx = Mathf.Max(Mathf.Abs(turnDir), Mathf.Abs(frontDir));
+            float turnFactor = Mathf.Max(Mathf.Abs(turnDir), Mathf.Abs(frontDir));
             if (ZMyth.isRightDirAngle(preAngle, aimAngle))
             {
-                xx *= -1;
+                turnFactor *= -1;
             }
 
-            AddAngle = turnSpeed * RealTime.deltaTime * xx * animationManager.getCtrlHardness() * timeScale;
+            AddAngle = turnSpeed * RealTime.deltaTime * turnFactor * animationManager.getCtrlHardness() * timeScale;
             AddAngle = limitedOnTopWaveAngle(AddAngle, preAngle);
 
             if (!isOnGround)
@@ -937,21 +935,21 @@ public class PlayerController : MonoBehaviour
             gameControlInput.ctrlType == ControlType.LeftRightDir ||
             gameControlInput.ctrlType == ControlType.LeftDirRightAB)
         {
-            float xx = Mathf.Max(Mathf.Abs(turnDir), Mathf.Abs(frontDir));
+            float turnFactor = Mathf.Max(Mathf.Abs(turnDir), Mathf.Abs(frontDir));
             if (ZMyth.isRightDirAngle(preAngle, aimAngle) && !gameControlInput.IsGameStandingUp)
             {
-                xx *= -1;
+                turnFactor *= -1;
             }
             // In the air, steering input is ignored. The board turns toward 90 degrees at no less
             // than 110 degrees per second.
             if (!isOnGround)
             {
                 aimAngle = 90f;
-                xx = 1;
+                turnFactor = 1;
                 turnSpeed = Mathf.Max(turnSpeed, 110f);
             }
 
-            AddAngle = turnSpeed * deltaTime * xx * animationManager.getCtrlHardness() * this.moveScale;
+            AddAngle = turnSpeed * deltaTime * turnFactor * animationManager.getCtrlHardness() * this.moveScale;
 
 
             //限制浪尖上旋转的太大
@@ -1514,7 +1512,7 @@ public class PlayerController : MonoBehaviour
     private float curHeightScale;
     private Vector3 tmpV3;
     private float skyZSpeed = 0;
-    public float tmpxx;
+    public float jumpEdgeDis;
     private ActionKind preActionKind = ActionKind.NULL;
     public bool IsDrifting
     {

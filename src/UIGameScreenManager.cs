@@ -199,17 +199,17 @@ public class UIGameScreenManager : MonoBehaviour {
         if (minute < 10) {
             str.Append(0);
         }
-        str.Append((minute));
-        str.Append((':'));
+        str.Append(minute);
+        str.Append(':');
         if (second < 10) {
             str.Append(0);
         }
-        str.Append((second));
-        str.Append((':'));
+        str.Append(second);
+        str.Append(':');
         if (time_second < 10) {
             str.Append(0);
         }
-        str.Append((time_second));
+        str.Append(time_second);
         GameLeftTime.text = str.ToString();
     }
     #endregion
@@ -306,9 +306,9 @@ public class UIGameScreenManager : MonoBehaviour {
             Settings.isBlueState = true;
         }
         curBlurTime = Mathf.Min(curBlurTime + RealTime.deltaTime, blurDeltaTime);
-        float fspeed = (curBlurTime / blurDeltaTime) * 3.5f;
-        blurGameCamera.blurSize = fspeed;
-        blurUICamera.blurSize = fspeed;
+        float blurSize = (curBlurTime / blurDeltaTime) * 3.5f;
+        blurGameCamera.blurSize = blurSize;
+        blurUICamera.blurSize = blurSize;
     }
 
     #endregion
