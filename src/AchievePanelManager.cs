@@ -51,7 +51,7 @@ public class AchievePanelManager : MonoBehaviour {
         {
             for (int i = 0; i < AttributionInfo.achievementAttribution.Count; i++)
             {
-                GameObject itemObj = (GameObject)Instantiate(achieveItem);
+                GameObject itemObj = Instantiate(achieveItem);
                 var itemManager = itemObj.GetComponent<AchieveItemManager>();
                 itemObj.transform.parent = Grid;
                 itemObj.name = "Item" + i;

@@ -107,7 +107,7 @@ public class ActionScreem3DActionShowManager : MonoBehaviour {
 
         prePlayerIndex = playerIndex;
         preBoardIndex = boardIndex;
-        role = Instantiate(roles[playerIndex]) as GameObject;
+        role = Instantiate(roles[playerIndex]);
         if (roleParent == null)
         {
             roleParent = transform;
@@ -116,7 +116,7 @@ public class ActionScreem3DActionShowManager : MonoBehaviour {
         role.transform.localPosition = Vector3.zero;
         role.transform.localEulerAngles = Vector3.zero;
 
-        board = Instantiate(boards[boardIndex]) as GameObject;
+        board = Instantiate(boards[boardIndex]);
         // The board and its direct children move to the ActionShow layer. Deeper descendants keep
         // their layer.
         int actionShowLayer = LayerMask.NameToLayer("ActionShow");

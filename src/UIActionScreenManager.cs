@@ -189,7 +189,7 @@ public class UIActionScreenManager : MonoBehaviour
         itemManager = new List<UIScrollItemShowManager>();
         for (int i = 0, imax = maxIndex; i < imax; ++i)
         {
-            GameObject obj = Instantiate(actionItem) as GameObject;
+            GameObject obj = Instantiate(actionItem);
             obj.transform.parent = uigird;
             obj.name = "action " + i;
             obj.transform.localPosition = Vector3.zero;
@@ -209,7 +209,7 @@ public class UIActionScreenManager : MonoBehaviour
         float x = -(maxIndex - 1) * footDis / 2f;
         for (int i = 0, imax = maxIndex; i < imax; ++i)
         {
-            GameObject obj = Instantiate(footItem) as GameObject;
+            GameObject obj = Instantiate(footItem);
             obj.transform.parent = footParent;
             obj.name = "actionFoot " + i;
             obj.transform.localPosition = new Vector3(x + i * footDis, 0, 0);

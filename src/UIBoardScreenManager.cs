@@ -346,7 +346,7 @@ public class UIBoardScreenManager : MonoBehaviour
         {
             Destroy(board);
         }
-        board = Instantiate(boards[index]) as GameObject;
+        board = Instantiate(boards[index]);
         board.transform.parent = roleParent;
         board.transform.localPosition = Vector3.zero;
     }

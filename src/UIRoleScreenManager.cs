@@ -578,7 +578,7 @@ public class UIRoleScreenManager : MonoBehaviour {
                 // under roleParent.
                 DestroyImmediate(role);
             }
-            role = Instantiate(roles[index]) as GameObject;
+            role = Instantiate(roles[index]);
             role.transform.parent = roleParent;
             role.transform.localPosition = new Vector3(-0.1f, 0, 0);
         }
