@@ -80,7 +80,7 @@ public class LevelSelectScreenManager : MonoBehaviour {
 		levelSelectGroup.localPosition = new Vector3(0,800,0);
 	}
 
-    bool isCameraFinished;
+    bool isCameraChanging;
 
 	public void addShowActionNoCamera()
 	{
@@ -121,11 +121,11 @@ public class LevelSelectScreenManager : MonoBehaviour {
 
     public void setCameraStarting()
     {
-        isCameraFinished = true;
+        isCameraChanging = true;
     }
 	public void addShowAction()
 	{
-        isCameraFinished = false;
+        isCameraChanging = false;
 		GameState.Instance.addScreenKind(ScreenKind.LevelSelectScreen);
 		addShowActionNoCamera();
 
@@ -142,7 +142,7 @@ public class LevelSelectScreenManager : MonoBehaviour {
 	public void addHideAction(bool showCamera = true)
 	{       
         // Once setCameraStarting has run, hiding is ignored.
-        if (isCameraFinished) return;
+        if (isCameraChanging) return;
         // With showCamera false the screen kind stays registered; the step reward path uses this
         // to open on top of it.
         if (showCamera)
@@ -200,13 +200,13 @@ public class LevelSelectScreenManager : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Returns isCameraFinished, which setCameraStarting sets.
+    /// Returns isCameraChanging, which setCameraStarting sets.
     /// </summary>
     public bool IsCameraChaging
     {
         get
         {
-            return isCameraFinished;
+            return isCameraChanging;
         }
     }
 	void showFeatureView()
