@@ -86,9 +86,9 @@ public class ActionScreem3DActionShowManager : MonoBehaviour {
         action3DCamera.enabled = false;
     }
 
-    public void setScrollView(UIScrollView a)
+    public void setScrollView(UIScrollView scrollView)
     {
-        actionSignScrollView = a;
+        actionSignScrollView = scrollView;
     }
 
     int prePlayerIndex = -1;
@@ -121,21 +121,21 @@ public class ActionScreem3DActionShowManager : MonoBehaviour {
         // their layer.
         int actionShowLayer = LayerMask.NameToLayer("ActionShow");
         board.layer = actionShowLayer;
-        Transform tmp = board.transform;
-        for (int i = 0; i < tmp.childCount; i++)
+        Transform boardTransform = board.transform;
+        for (int i = 0; i < boardTransform.childCount; i++)
         {
-            tmp.GetChild(i).gameObject.layer = actionShowLayer;
+            boardTransform.GetChild(i).gameObject.layer = actionShowLayer;
         }
 
         //对于每个人物以及滑板可以拥有不同彼此的特点，比如有人喜欢滑板在人的后面，有人喜欢滑板在人的旁边
         //因此在人物身上添加一个组件，使得滑板控件的父节点改变即可
-        PlayerPart squaredance = role.transform.GetChild(0).GetComponent<PlayerPart>();
+        PlayerPart playerPart = role.transform.GetChild(0).GetComponent<PlayerPart>();
 
         // The board is attached to the point that PlayerPart provides on the model's first child,
         // so that child must carry PlayerPart.
-        tmp.parent = squaredance.boardParent;
-        tmp.localPosition = Vector3.zero;
-        tmp.localEulerAngles = Vector3.zero;
+        boardTransform.parent = playerPart.boardParent;
+        boardTransform.localPosition = Vector3.zero;
+        boardTransform.localEulerAngles = Vector3.zero;
 
         PlayerAnimation = role.GetComponent<Animation>();
     }
