@@ -182,7 +182,7 @@ public class UIBoardScreenManager : MonoBehaviour
         }
         initBoardId(boardIndex);
         setBoard(curBoardIndex);
-        changeRole(curIndex);
+        changeBoard(curIndex);
         flushBuyButtonShow(boardId);
         initBoardDataShow(boardId);
     }
@@ -258,7 +258,7 @@ public class UIBoardScreenManager : MonoBehaviour
     /// 更改显示角色
     /// </summary>
     /// <param name="index">+为下一个角色-为前一个角色</param>
-    private bool changeRole(int index)
+    private bool changeBoard(int index)
     {
         if (index < 0)
         {
@@ -637,7 +637,7 @@ public class UIBoardScreenManager : MonoBehaviour
         // Paging is blocked while the info animation runs.
         if (!boardShowManager.boardData.isActing())
         {
-            changeRole(curIndex - 1);
+            changeBoard(curIndex - 1);
             boardShowManager.addBoardInfoAddAction(boardId, Settings.boardLevels[boardId]);
         }
     }
@@ -645,7 +645,7 @@ public class UIBoardScreenManager : MonoBehaviour
     {
         if (!boardShowManager.boardData.isActing())
         {
-            changeRole(curIndex + 1);
+            changeBoard(curIndex + 1);
             boardShowManager.addBoardInfoAddAction(boardId, Settings.boardLevels[boardId]);
         }
     }
