@@ -37,7 +37,7 @@ public class AchievePanelManager : MonoBehaviour {
     /// Builds the items only once, one per achievement and in table order, so list index i matches
     /// Settings index i.
     /// </summary>
-    public void Init()
+    public void initItems()
     {
         if (isInited)
         {
@@ -71,7 +71,7 @@ public class AchievePanelManager : MonoBehaviour {
 	
 	public void addShowAction(bool showCamera=true)
 	{
-        Init();
+        initItems();
 		this.gameObject.SetActiveRecursively(true);
         if(showCamera)
 		    GameState.Instance.addScreenKind(ScreenKind.AchieveScreen);
