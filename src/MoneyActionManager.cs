@@ -24,7 +24,7 @@ public class MoneyActionManager : MonoBehaviour
     private int fixToolCnt = -1;
     private int bloodToolCnt = -1;
 
-    private int cntF;
+    private int startCnt;
     private int deltaCnt;
 
     private StringBuilder stringBuilder;
@@ -192,7 +192,7 @@ public class MoneyActionManager : MonoBehaviour
 
         stringBuilder.Length = 0;
         // Linear count-up: from 100 with a gain of 50, 0.25 s into 0.5 s shows 125.
-        stringBuilder.Append(cntF + Mathf.RoundToInt(Mathf.Clamp01((curJumpTime / coinJumpDelta)) * deltaCnt));
+        stringBuilder.Append(startCnt + Mathf.RoundToInt(Mathf.Clamp01((curJumpTime / coinJumpDelta)) * deltaCnt));
 
         moneyLabel.text = stringBuilder.ToString();
 
@@ -235,7 +235,7 @@ public class MoneyActionManager : MonoBehaviour
         // The gain is the current total minus the start, so several adds before the count-up
         // starts combine into one.
         deltaCnt = Settings.getCointCnt()- cnt;
-        cntF = cnt;
+        startCnt = cnt;
         isCoinJumpScaleAction = isScaleAction;
         curJumpTime = 0;
 

@@ -80,14 +80,14 @@ public class MoneyFlyAction : MonoBehaviour {
     public void addAction(Vector3 fromPostion, float radus, Vector3 targetPosition)
     {
 
-        int cntF = moneys.Count;
-        for (int i = 0; i < cntF; ++i)
+        int moneyCnt = moneys.Count;
+        for (int i = 0; i < moneyCnt; ++i)
         {
             moneys[i].enabled = true;
         }
 
         //开始显示
-        for (int i = 0, imax = cntF; i < imax; ++i)
+        for (int i = 0, imax = moneyCnt; i < imax; ++i)
         {
             colorAction[i].from = 0;
             colorAction[i].to = 1;
@@ -95,7 +95,7 @@ public class MoneyFlyAction : MonoBehaviour {
             colorAction[i].enabled = true;
             colorAction[i].ResetToBeginning();
         }
-        for (int i = 0, imax = cntF; i < imax; ++i)
+        for (int i = 0, imax = moneyCnt; i < imax; ++i)
         {
             
             float scale = Random.Range(0.15f, 0.5f);
@@ -107,7 +107,7 @@ public class MoneyFlyAction : MonoBehaviour {
             ScaleAction[i].ResetToBeginning();
         }
 
-        for (int i = 0, imax = cntF; i < imax; ++i)
+        for (int i = 0, imax = moneyCnt; i < imax; ++i)
         {
 
             // Both ends are changed into UIRoot local space, and each coin starts at a random
