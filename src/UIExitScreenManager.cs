@@ -13,8 +13,8 @@ public class UIExitScreenManager : MonoBehaviour {
 	public GameObject upContainer;
 	public GameObject downContainer;
 	
-	private float y1  = 131.69f;
-	private float y2 = -129f;
+	private float upContainerY  = 131.69f;
+	private float downContainerY = -129f;
 	private Transform m_transform;
 	
 	// Use this for initialization
@@ -42,17 +42,17 @@ public class UIExitScreenManager : MonoBehaviour {
 	
 	public void MoveToPos(){
 		TweenPosition tweenPos =  TweenPosition.Begin(upContainer, 0.2f, new Vector3(0f,0f,0f));
-		tweenPos.from = new Vector3(0f,y1,0f);
+		tweenPos.from = new Vector3(0f,upContainerY,0f);
 		TweenPosition tweenPos2 =  TweenPosition.Begin(downContainer, 0.2f, new Vector3(0f,0f,0f));
-		tweenPos2.from = new Vector3(0f,y2,0f);
+		tweenPos2.from = new Vector3(0f,downContainerY,0f);
 	}
 	
 	public void addShowAction(){
 		// Only move the containers apart when an ad can really be shown, otherwise they would
 		// frame an empty gap.
 		if(Platform.IsFullScreenSmallReady()){
-			upContainer.transform.localPosition = new Vector3(0f,y1,0f);
-			downContainer.transform.localPosition = new Vector3(0f,y2,0f);
+			upContainer.transform.localPosition = new Vector3(0f,upContainerY,0f);
+			downContainer.transform.localPosition = new Vector3(0f,downContainerY,0f);
 			Platform.ShowFullScreenExitSmall();
 			FlurryManager.AdsShow();
 		}else{
