@@ -170,14 +170,14 @@ public class UIActionScreenManager : MonoBehaviour
     void flushActionLevels(int id)
     {
         // Clamped so an unbought move (level 0) still starts at row 0.
-        int tempID = Mathf.Max(Settings.getActionLevel(id)-1, 0);
+        int usedRowCnt = Mathf.Max(Settings.getActionLevel(id)-1, 0);
         for (int i = 0, imax = maxActionLevel - 1; i < imax; ++i)
         {
-            if (i < tempID)
+            if (i < usedRowCnt)
             {
                 actionLevelsManager[i].flushActionInfo(id, i, usedColor);
             }
-            else if (i >= tempID)
+            else if (i >= usedRowCnt)
             {
                 actionLevelsManager[i].flushActionInfo(id, i + 1, usingColor);
             }
