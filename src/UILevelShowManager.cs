@@ -241,7 +241,7 @@ public class UILevelShowManager : MonoBehaviour
 		curPageIndex = pageIndex;
 		if(isShowCamera)
 		{
-			tweenAction.@from = fromPos;
+			tweenAction.from = fromPos;
 			tweenAction.to = cameraAims[pageIndex];
 			tweenAction.ResetToBeginning();
 			tweenAction.enabled = true;
@@ -297,7 +297,7 @@ public class UILevelShowManager : MonoBehaviour
 	{
 		if(showCamera)
 		{
-			tweenAction.@from = cameraAims[curPageIndex];
+			tweenAction.from = cameraAims[curPageIndex];
 			tweenAction.to = fromPos;
 			tweenAction.ResetToBeginning();
 			tweenAction.enabled = true;
