@@ -69,8 +69,7 @@ public class UILoadingScreenManager : MonoBehaviour
 		
 		if(async != null)
 		{
-			int tmpProcess = (int)(async.progress * 100);
-			SetLoadingPercentage(tmpProcess);
+			SetLoadingPercentage((int)(async.progress * 100));
 		}
 	}
 
