@@ -76,7 +76,7 @@ public class AchieveItemManager : MonoBehaviour {
 			AchieveValue=achievedata.rewardCoin[Level];
 			AchieveValueLabel.text=AchieveValue+"";
 			flushCurLevelDiscribeLabel(Level);
-			resultState=Mathf.Clamp01(value*1.0f/achievedata.aimNum[Level]);
+			resultState=Mathf.Clamp01(value/achievedata.aimNum[Level]);
 			flushProcessValue(resultState);
 			if(value>=achievedata.aimNum[Level])
 			{
