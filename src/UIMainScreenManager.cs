@@ -200,7 +200,7 @@ public class UIMainScreenManager : MonoBehaviour
 	
 	void hide() 
 	{
-		m_transform.localPosition = new Vector3(0, 800, 0);
+		m_transform.localPosition = offScreenPos;
 	}
 	
 	void show() 
