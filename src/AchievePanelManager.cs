@@ -37,7 +37,7 @@ public class AchievePanelManager : MonoBehaviour {
     /// Builds the items only once, one per achievement and in table order, so list index i matches
     /// Settings index i.
     /// </summary>
-    public void Init()
+    public void initItems()
     {
         if (isInited)
         {
@@ -51,7 +51,7 @@ public class AchievePanelManager : MonoBehaviour {
         {
             for (int i = 0; i < AttributionInfo.achievementAttribution.Count; i++)
             {
-                GameObject itemObj = (GameObject)Instantiate(achieveItem);
+                GameObject itemObj = Instantiate(achieveItem);
                 var itemManager = itemObj.GetComponent<AchieveItemManager>();
                 itemObj.transform.parent = Grid;
                 itemObj.name = "Item" + i;
@@ -71,7 +71,7 @@ public class AchievePanelManager : MonoBehaviour {
 	
 	public void addShowAction(bool showCamera=true)
 	{
-        Init();
+        initItems();
 		this.gameObject.SetActiveRecursively(true);
         if(showCamera)
 		    GameState.Instance.addScreenKind(ScreenKind.AchieveScreen);
